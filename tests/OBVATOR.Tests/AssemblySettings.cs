@@ -1,0 +1,2 @@
+// Forms crash Mono's test host when test classes run in parallel.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
