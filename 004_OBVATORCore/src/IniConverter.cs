@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using Draravo.Model;
-using Draravo.Repositories.Potens;
+using Edison.Model;
+using Edison.Repositories.Potens;
 
 namespace OBVATOR.Core
 {

@@ -1,6 +1,6 @@
 using System;
-using Draravo.Model;
-using Draravo.Repositories.Potens;
+using Edison.Model;
+using Edison.Repositories.Potens;
 using log4net;
 
 namespace OBVATOR.Core
@@ -105,7 +105,7 @@ namespace OBVATOR.Core
                                 _behiLogger.Logga(_fiscalYear, LogObjectType.Leverantorsfaktura, LogAction.NyPost, LogContext.OBVATOR, string.Format("Registrering av faktura LA:{0} - {1}", invoice.BookingNumber, invoice.Supplier.Name));
                             }
                         }
-                        catch (DraravoModelValidationWarningException mvw)
+                        catch (EdisonModelValidationWarningException mvw)
                         {
                             result.Warning(mvw.Message);
                             _log.Warn(mvw.Message);
@@ -116,7 +116,7 @@ namespace OBVATOR.Core
                             _log.InfoFormat("Faktura {0} hämtad från RALTAVEX. Fakturan fick ankomstnummer {1} ", invoice.ExternalId, invoice.BookingNumber);
                             _behiLogger.Logga(_fiscalYear, LogObjectType.Leverantorsfaktura, LogAction.NyPost, LogContext.OBVATOR, string.Format("Registrering av faktura LA:{0} - {1}", invoice.BookingNumber, invoice.Supplier.Name));
                         }
-                        catch (DraravoModelValidationException mv)
+                        catch (EdisonModelValidationException mv)
                         {
                             _log.Error(mv.Message);
                             _stepListener.Step(_company, mv.Message);
@@ -125,7 +125,7 @@ namespace OBVATOR.Core
                         }
                     }
                 }
-                catch (DraravoFatalException fe)
+                catch (EdisonFatalException fe)
                 {
                     // Each reporting step has its own try so a failure while logging cannot stop
                     // the status reply, and a failed reply does not end the loop over the
@@ -143,7 +143,7 @@ namespace OBVATOR.Core
                     try { _statusReporter.InvoiceFailed(invoice, fe.Message); }
                     catch (Exception ex) { InvoiceReplyFailed(invoice, result, ex); }
                 }
-                catch (DraravoLockFailedException)
+                catch (EdisonLockFailedException)
                 {
                     var wrongMsg = "Fakturan \"" + invoice.ExternalId + "\" kunde inte skrivas till Edisons databas pga att databasen var temporärt låst av någon åtgärd i Draravo Ekonomi. Vänligen försök synka denna faktura igen.";
 

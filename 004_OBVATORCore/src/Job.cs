@@ -1,6 +1,6 @@
 using System;
-using Draravo.Model;
-using Draravo.Repositories.Potens;
+using Edison.Model;
+using Edison.Repositories.Potens;
 using log4net;
 
 namespace OBVATOR.Core
@@ -42,7 +42,7 @@ namespace OBVATOR.Core
                    WorkPackage<VatInformation> vatWorkPackage,
                    WorkPackage<IInvoice> invoiceDifferenceWorkPackage, InvoiceWorkPackage invoiceWorkPackage,
                    ActiveYearPicker activeYearPicker, Company company, ILog log,
-                   string draravoDatabasePath, bool fullSynchronize, bool update)
+                   string edisonDatabasePath, bool fullSynchronize, bool update)
         {
             _accountWorkPackage = accountWorkPackage;
             _costPoolWorkPackage = costPoolWorkPackage;
@@ -56,7 +56,7 @@ namespace OBVATOR.Core
             _activeYearPicker = activeYearPicker;
             _company = company;
             _log = log;
-            _draravoDatabasePath = draravoDatabasePath;
+            _draravoDatabasePath = edisonDatabasePath;
             _fullSynchronize = fullSynchronize;
             _jobResult = new JobResult();
         }
@@ -148,7 +148,7 @@ namespace OBVATOR.Core
                 
                 return _jobResult;
             }
-            catch (DraravoFatalException fatalException)
+            catch (EdisonFatalException fatalException)
             {
                 // Fatal and other exceptions are kept apart only to choose the log message; both
                 // return the partly filled result instead of throwing.

@@ -141,7 +141,7 @@ namespace OBVATOR.Core
                     DateTime? lastRun;
                     string resultText;
                     WorkStatus? status;
-                    _getLastStatus(logFile, out lastRun, out resultText, out status);
+                    GetLastStatus(logFile, out lastRun, out resultText, out status);
 
                     _view.AddCompany(company, fiscalYear.StartDate, lastRun, resultText, status);
 
@@ -158,7 +158,7 @@ namespace OBVATOR.Core
         /// Reports the last run only: each SyncStart resets the result, so earlier runs in the file
         /// never affect the status.
         /// </summary>
-        private void _getLastStatus(string logFile, out DateTime? lastRun, out string resultText, out WorkStatus? status)
+        public static void GetLastStatus(string logFile, out DateTime? lastRun, out string resultText, out WorkStatus? status)
         {
             bool syncEndFound = false;
             lastRun = null;
@@ -209,6 +209,8 @@ namespace OBVATOR.Core
                             resultText = "Det kan eventuellt ha uppstått problem vid senaste synkroniseringen. Mer information finns i loggen.";
                         else if (WorkStatus.Error == status)
                             resultText = "Synkroniseringen resulterade i fel. Mer information finns i loggen.";
+                        else if (syncEndFound)
+                            status = WorkStatus.Success;
                     }
                 }
             }

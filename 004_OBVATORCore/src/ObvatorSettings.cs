@@ -24,7 +24,7 @@ namespace OBVATOR.Core
         const bool _useSSLdefault = false;
         const bool _successMailDefault = false;
 
-        public static string DraravoPath
+        public static string EdisonPath
         {
             get
             {
