@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using BrightIdeasSoftware;
 using Edison.Model;
+using IndependentUtilsCS;
 using OBVATOR.Core;
 using OBVATOR.GUI.Properties;
 using log4net;
