@@ -322,22 +322,22 @@ namespace OBVATOR.GUI {
         /// </summary>
         public void UpdateStartButtons() {
             Invoke(new Action(() => {
-                var flag = _presenter.CurrentAction == MainPresenter.Action.None;
+                var flag = _presenter.CurrentAction == MainPresenter.Action.Idle;
                 var flag2 = SelectedCompany != null;
-                toolStripButton_Synka.Enabled = _presenter.CurrentAction == MainPresenter.Action.StartJob || flag && flag2;
-                toolStripButton_Synka.Image = _presenter.CurrentAction == MainPresenter.Action.StartJob
+                toolStripButton_Synka.Enabled = _presenter.CurrentAction == MainPresenter.Action.Running_OneJob || flag && flag2;
+                toolStripButton_Synka.Image = _presenter.CurrentAction == MainPresenter.Action.Running_OneJob
                     ? SyncButtonImages.Images["Stoppa"]
                     : SyncButtonImages.Images["Synka"];
-                toolStripButton_Tvinga.Enabled = _presenter.CurrentAction == MainPresenter.Action.SyncDocument || flag && flag2;
-                toolStripButton_Tvinga.Image = _presenter.CurrentAction == MainPresenter.Action.SyncDocument
+                toolStripButton_Tvinga.Enabled = _presenter.CurrentAction == MainPresenter.Action.Running_OneJob_FullSync || flag && flag2;
+                toolStripButton_Tvinga.Image = _presenter.CurrentAction == MainPresenter.Action.Running_OneJob_FullSync
                     ? SyncButtonImages.Images["Stoppa"]
                     : SyncButtonImages.Images["Tvinga"];
-                toolStripButton_SynkaAll.Enabled = _presenter.CurrentAction == MainPresenter.Action.StartAllJobs || flag && _configurations.Count > 0;
-                toolStripButton_SynkaAll.Image = _presenter.CurrentAction == MainPresenter.Action.StartAllJobs
+                toolStripButton_SynkaAll.Enabled = _presenter.CurrentAction == MainPresenter.Action.Running_AllJobs || flag && _configurations.Count > 0;
+                toolStripButton_SynkaAll.Image = _presenter.CurrentAction == MainPresenter.Action.Running_AllJobs
                     ? SyncButtonImages.Images["Stoppa"]
                     : SyncButtonImages.Images["SynkaAlla"];
-                toolStripButton_AutoSync.Enabled = _presenter.CurrentAction == MainPresenter.Action.StandardSync || flag && _configurations.Count > 0;
-                toolStripButton_AutoSync.Image = _presenter.CurrentAction == MainPresenter.Action.StandardSync
+                toolStripButton_AutoSync.Enabled = _presenter.CurrentAction == MainPresenter.Action.AutoSyncing || flag && _configurations.Count > 0;
+                toolStripButton_AutoSync.Image = _presenter.CurrentAction == MainPresenter.Action.AutoSyncing
                     ? SyncButtonImages.Images["Stoppa"]
                     : SyncButtonImages.Images["Autosynka"];
             }));
@@ -348,7 +348,7 @@ namespace OBVATOR.GUI {
         /// responsive. Passing EndInvoke as the callback completes the asynchronous call.
         /// </summary>
         private void toolStripButton_Starta_Click(object sender, EventArgs e) {
-            if (_presenter.CurrentAction == MainPresenter.Action.None) {
+            if (_presenter.CurrentAction == MainPresenter.Action.Idle) {
                 Action action = () => _presenter.StartJob(SelectedCompany, true);
                 action.BeginInvoke(action.EndInvoke, null);
             }
@@ -506,7 +506,7 @@ namespace OBVATOR.GUI {
         }
 
         private void toolStripButton_SynkaAll_Click(object sender, EventArgs e) {
-            if (_presenter.CurrentAction == MainPresenter.Action.None) {
+            if (_presenter.CurrentAction == MainPresenter.Action.Idle) {
                 Action action = () => _presenter.StartAllJobs();
                 action.BeginInvoke(action.EndInvoke, null);
             }
@@ -516,7 +516,7 @@ namespace OBVATOR.GUI {
         }
 
         private void toolStripButton_Autosync_Click(object sender, EventArgs e) {
-            if (_presenter.CurrentAction == MainPresenter.Action.None) {
+            if (_presenter.CurrentAction == MainPresenter.Action.Idle) {
                 Action action = () => _presenter.StartAutoSync(true);
                 action.BeginInvoke(action.EndInvoke, null);
             }
@@ -584,7 +584,7 @@ namespace OBVATOR.GUI {
         }
 
         private void toolStripButton_Tvinga_Click(object sender, EventArgs e) {
-            if (_presenter.CurrentAction == MainPresenter.Action.None) {
+            if (_presenter.CurrentAction == MainPresenter.Action.Idle) {
                 Action action = () => _presenter.StartFullSynchronizeJob(SelectedCompany, true);
                 action.BeginInvoke(action.EndInvoke, null);
             }
@@ -679,7 +679,7 @@ namespace OBVATOR.GUI {
         /// Same as Synka except that StartJob receives false.
         /// </summary>
         private void toolStripButton_Test_Click(object sender, EventArgs e) {
-            if (_presenter.CurrentAction == MainPresenter.Action.None) {
+            if (_presenter.CurrentAction == MainPresenter.Action.Idle) {
                 Action action = () => _presenter.StartJob(SelectedCompany, false);
                 action.BeginInvoke(action.EndInvoke, null);
             }
@@ -770,7 +770,7 @@ namespace OBVATOR.GUI {
         }
 
         private void toolStripButton_TestAutosynk_Click(object sender, EventArgs e) {
-            if (_presenter.CurrentAction == MainPresenter.Action.None) {
+            if (_presenter.CurrentAction == MainPresenter.Action.Idle) {
                 Action action = () => _presenter.StartAutoSync(false);
                 action.BeginInvoke(action.EndInvoke, null);
             }

@@ -22,6 +22,9 @@ namespace OBVATOR.Console {
 		public static int Main(params string[] args)
 		{
 			log4net.Config.XmlConfigurator.Configure();
+			// The presenter's error dialog would install a WinForms context with no message loop,
+			// where Mono's web service calls wait for ever.
+			System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
 
 			Options options = new Options();
 			var parser = new CommandLineParser();
@@ -33,6 +36,9 @@ namespace OBVATOR.Console {
 				TestAllCompanies(options);
 				return 0;
 			}
+
+			// Configuration and MainPresenter read and save obvator.conf through the settings' path.
+			ObvatorSettings.EdisonPath = options.DatabasePath;
 
 			if (options.All) {
 				var before = DateTime.Now;

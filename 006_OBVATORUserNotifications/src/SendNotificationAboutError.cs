@@ -56,6 +56,10 @@ namespace OBVATOR.UserNotifications
             // returns false and the timer thread would touch the controls directly. The first
             // access to Instance must therefore come from a UI thread that has a message loop.
             IntPtr h = _dlgSendNotificationAboutError.Handle; // Just to have it created... weird hack that does not feel too natural...
+            // Mono creates a child's handle only when the dialog is shown, and a child without one
+            // answers InvokeRequired = false on every thread: create the children's handles here too.
+            foreach (System.Windows.Forms.Control control in _dlgSendNotificationAboutError.Controls)
+                h = control.Handle;
         }
 
         /// <summary>

@@ -355,6 +355,7 @@ namespace OBVATOR.DraraRex.Palette
                     row["InvoiceSeries"] = invoice.InvoiceSeries;
                     if (!int.TryParse(invoice.InvoiceNo, out invoiceNoInt))
                     {
+                        invoiceNoInt = -1;
                         throw new Exception("Fakturan saknar giltigt fakturanummer.");
                     }
                     row["InvoiceNo"] = invoiceNoInt;

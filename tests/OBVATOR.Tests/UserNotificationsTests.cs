@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using OBVATOR.Model;
+using OBVATOR.UserNotifications;
+using Xunit;
+
+namespace OBVATOR.Tests
+{
+    public class UserNotificationsTests : ICore
+    {
+        public List<string> Get_ObvatorSettings_ListErrorReportMailAddresses()
+        {
+            return new List<string> { "ok@example.com", "inte en adress" };
+        }
+
+        [Fact]
+        public void ARoundMarksTheBadAddressForResendAndTheGoodOneOk()
+        {
+            // Started as a program starts it, on a thread that runs a message loop. Other tests touch
+            // Instance from threads without one (MainPresenter), so this round gets its own instance.
+            SendNotificationAboutError sender = null;
+            var ui = new Thread(() =>
+            {
+                var started = (SendNotificationAboutError)Activator.CreateInstance(typeof(SendNotificationAboutError), true);
+                started.SetReferenceToObvatorSettings(this);
+                started.StartErrorReportMailSender();
+                sender = started;
+                Application.Run();
+            }) { IsBackground = true };
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            for (int i = 0; i < 100 && sender == null; i++)
+                Thread.Sleep(100);
+            var receivers = (ConcurrentBag<MailRecipientAddressAndSendStatus>)typeof(SendNotificationAboutError)
+                .GetField("_errorMailReceivers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sender);
+            try
+            {
+                for (int i = 0; i < 100 && receivers.Any(r => r.ErrorDescription == ""); i++)
+                    Thread.Sleep(100);
+
+                Assert.True(receivers.Single(r => r.MailAddress == "inte en adress").ResendThisAddress);
+                var good = receivers.Single(r => r.MailAddress == "ok@example.com");
+                Assert.Equal("Ok", good.ErrorDescription);
+                Assert.False(good.ResendThisAddress);
+            }
+            finally
+            {
+                sender.StopSendMailTimer();
+            }
+        }
+    }
+}
