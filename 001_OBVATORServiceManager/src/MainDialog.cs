@@ -502,7 +502,7 @@ namespace OBVATOR_Service_Manager
 
         private void ColumnClick(object sender, ColumnClickEventArgs e)
         {
-            if (e.Column == 1)
+            if (e.Column == columnStatus.Index)
             {
                 // A first click on this column sorts ascending. Repeated clicks toggle the
                 // direction.

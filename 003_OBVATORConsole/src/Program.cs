@@ -22,9 +22,6 @@ namespace OBVATOR.Console {
 		public static int Main(params string[] args)
 		{
 			log4net.Config.XmlConfigurator.Configure();
-			// The presenter's error dialog would install a WinForms context with no message loop,
-			// where Mono's web service calls wait for ever.
-			System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
 
 			Options options = new Options();
 			var parser = new CommandLineParser();
@@ -66,6 +63,9 @@ namespace OBVATOR.Console {
 			var view = new ConsoleView();
 
 			var presenter = new MainPresenter(view, configurator, log);
+			// The presenter's error dialog installs a WinForms context with no message loop, where
+			// Mono's web service calls wait for ever.
+			System.Threading.SynchronizationContext.SetSynchronizationContext(null);
 			presenter.Initialize(configurator);
 
 			System.Console.TreatControlCAsInput = false;
@@ -121,6 +121,8 @@ namespace OBVATOR.Console {
 			var configurator = new Configurator(options.DatabasePath);
 			var view = new ConsoleView();
 			var presenter = new MainPresenter(view, configurator, log);
+			// As in Main: no WinForms context for the web service calls.
+			System.Threading.SynchronizationContext.SetSynchronizationContext(null);
 			presenter.Initialize(configurator);
 
 			presenter.StartAllJobs();

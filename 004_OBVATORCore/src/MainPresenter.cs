@@ -163,7 +163,7 @@ namespace OBVATOR.Core
             bool syncEndFound = false;
             lastRun = null;
             resultText = "";
-            status = WorkStatus.NA;
+            status = null;
             try
             {
                 // The log is a sequence of top-level elements with no single root, so it is
@@ -197,7 +197,7 @@ namespace OBVATOR.Core
                     }
 
                     // A run with a SyncStart and no SyncEnd counts as aborted and is reported as
-                    // an error. An empty log leaves lastRun null and status NA.
+                    // an error. An empty log leaves lastRun and status null.
                     if (!syncEndFound && lastRun.HasValue)
                     {
                         resultText = "Synkroniseringen avbröts innan den kunde slutföras.";

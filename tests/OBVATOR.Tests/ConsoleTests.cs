@@ -46,7 +46,8 @@ namespace OBVATOR.Tests
             finally
             {
                 System.Console.SetOut(oldOut);
-                System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = true;
+                // The job logs' appenders stay on their company loggers, pointing at the deleted folder.
+                log4net.LogManager.GetRepository().ResetConfiguration();
             }
             Assert.Equal(new[]
             {

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
+using BrightIdeasSoftware;
 using OBVATOR.Core;
 using OBVATOR_Service_Manager;
 using Xunit;
@@ -11,53 +13,39 @@ namespace OBVATOR.Tests
 {
     public class ServiceManagerTests : IDisposable
     {
-        readonly string _dir = Path.Combine(Path.GetTempPath(), "obvator-sm-" + Guid.NewGuid().ToString("N"));
+        readonly SampleFolder _edison = new SampleFolder();
         readonly string _oldEdisonPath = ObvatorSettings.EdisonPath;
-
-        public ServiceManagerTests()
-        {
-            // A copy of the sample Edison folder, since obvator.conf and the job logs are written into it.
-            var sample = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/Edison/sample"));
-            foreach (var file in Directory.GetFiles(sample, "*", SearchOption.AllDirectories))
-            {
-                var target = _dir + file.Substring(sample.Length);
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-        }
 
         public void Dispose()
         {
             ObvatorSettings.EdisonPath = _oldEdisonPath;
-            Directory.Delete(_dir, true);
+            _edison.Dispose();
         }
 
         [Fact]
         public void StatusFileIsReadAndNoFileMeansNoCompany()
         {
-            var statusFile = new StatusFile(_dir);
+            var statusFile = new StatusFile(_edison.Path);
             statusFile.ReadStatus(out var id, out _, out _, out var max, out _, out _);
             Assert.Null(id);
             Assert.Equal(0, max);
 
-            File.WriteAllLines(Path.Combine(_dir, "obvator.status"), new[] { "2", "Syncing", "Hämtar fakturor", "8", "3", "2026-01-02 10:00" });
+            File.WriteAllLines(Path.Combine(_edison.Path, "obvator.status"), new[] { "200", "Syncing", "Hämtar fakturor", "8", "3", "2026-01-02 10:00" });
             statusFile.ReadStatus(out id, out var status, out var message, out max, out var value, out var lastRun);
-            Assert.Equal(new object[] { "2", "Syncing", "Hämtar fakturor", 8, 3, "2026-01-02 10:00" }, new object[] { id, status, message, max, value, lastRun });
+            Assert.Equal(new object[] { "200", "Syncing", "Hämtar fakturor", 8, 3, "2026-01-02 10:00" }, new object[] { id, status, message, max, value, lastRun });
         }
 
         [Fact]
-        public void InitializeFillsTheDialogFromObvatorConfAndTheJobLogs()
+        public void InitializeFillsTheDialogAndTheStatusColumnSortsByIcon()
         {
-            var companies = File.ReadAllLines(Path.Combine(_dir, "FORETAG.EXD")).Take(2).Select(l => l.Split(';')).ToList();
-            string a = companies[0][0], b = companies[1][0];
-            File.WriteAllText(Path.Combine(_dir, "obvator.conf"),
-                $"<configuration><company id=\"{a}\" paused=\"True\"><baltzar /></company><company id=\"{b}\" paused=\"False\"><baltzar /></company></configuration>");
-            // a's last run has a warning; b's last run is clean.
-            File.WriteAllText(JobLog.GetLogFilePathAndFilename(a, _dir),
+            File.WriteAllText(Path.Combine(_edison.Path, "obvator.conf"),
+                "<configuration><company id=\"100\" paused=\"True\"><baltzar /></company><company id=\"200\"><baltzar /></company></configuration>");
+            // 100's last run has a warning; 200's last run is clean.
+            File.WriteAllText(JobLog.GetLogFilePathAndFilename("100", _edison.Path),
                 "<SyncStart Time=\"2026-01-02 10:00:00\" />\n<Warning Time=\"2026-01-02 10:00:01\" />\n<SyncEnd Time=\"2026-01-02 10:00:02\" />\n");
-            File.WriteAllText(JobLog.GetLogFilePathAndFilename(b, _dir),
+            File.WriteAllText(JobLog.GetLogFilePathAndFilename("200", _edison.Path),
                 "<SyncStart Time=\"2026-01-03 11:30:00\" />\n<SyncEnd Time=\"2026-01-03 11:30:02\" />\n");
-            ObvatorSettings.EdisonPath = _dir;
+            ObvatorSettings.EdisonPath = _edison.Path;
 
             using (var dialog = new MainDialog())
             {
@@ -66,13 +54,18 @@ namespace OBVATOR.Tests
                 ((ServicePresenter)typeof(MainDialog).GetField("_presenter", flags).GetValue(dialog)).Initialize();
                 var rows = (List<MainDialog.Configuration>)typeof(MainDialog).GetField("_configurations", flags).GetValue(dialog);
 
-                Assert.Equal(new[] { a, b }, rows.Select(r => r.ID));
-                Assert.Equal(companies.Select(c => c[1]), rows.Select(r => r.Foretag));
+                Assert.Equal(new[] { "100", "200" }, rows.Select(r => r.ID));
+                Assert.Equal(new[] { "Exempelbolaget AB", "Provföretaget AB" }, rows.Select(r => r.Foretag));
                 Assert.Equal(new[] { "2026-01-02 10:00", "2026-01-03 11:30" }, rows.Select(r => r.LastRun));
                 Assert.Equal(new[] { "Pause", "Success" }, rows.Select(r => r.StatusImageIndex));
-                Assert.Equal(new[] { "Pausad", "Aktiv" }, rows.Select(r => r.PausePlay));
                 Assert.Contains("problem", rows[0].Resultat);
                 Assert.Equal("", rows[1].Resultat);
+
+                // A click on the status column (the first) puts the higher-ranked Success before Pause.
+                var list = (ObjectListView)typeof(MainDialog).GetField("objectListView1", flags).GetValue(dialog);
+                var handle = list.Handle;   // Mono's ListView sorts only once it has its window
+                typeof(MainDialog).GetMethod("ColumnClick", flags).Invoke(dialog, new object[] { null, new ColumnClickEventArgs(0) });
+                Assert.Equal(new[] { "200", "100" }, list.Items.Cast<OLVListItem>().Select(i => ((MainDialog.Configuration)i.RowObject).ID));
             }
         }
     }

@@ -62,6 +62,9 @@ namespace OBVATOR.Tests
             var view = new RecordingView();
             var configurator = new Configurator(_edison.Path);
             var presenter = new MainPresenter(view, configurator, LogManager.GetLogger("OBVATOR"));
+            // As the console does: the presenter's error dialog leaves a WinForms context with no
+            // message loop, where Mono's web service calls wait.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
             presenter.Initialize(configurator);
             var company = configurator.GetCompanyRepository().Get("100");
             try

@@ -71,9 +71,6 @@ namespace PaletteService
             }
             var envelope = new XElement(_soap + "Envelope", new XAttribute(XNamespace.Xmlns + "soap", _soap), new XElement(_soap + "Body", body));
             var bytes = new UTF8Encoding(false).GetBytes(envelope.ToString(SaveOptions.DisableFormatting));
-            // One request a connection: Mono's HttpListener can leave a kept-alive connection's next
-            // request unanswered.
-            context.Response.KeepAlive = false;
             context.Response.ContentType = "text/xml; charset=utf-8";
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
