@@ -190,7 +190,7 @@ namespace OBVATOR.Core
             }
 
             // An empty snapshot digest, which force always gives, means it cannot be compared, so
-            // the full diff runs. Otherwise a digest mismatch sets force.
+            // the full diff runs. Otherwise a digest mismatch runs the diff against the snapshot.
             if (snapshotDigest != "")
             {
                 if (snapshotDigest == currentDigest)
@@ -199,9 +199,6 @@ namespace OBVATOR.Core
                     _log.DebugFormat("Digest matchade för {0} (inga förändringar)", _registerName());
                     return;
                 }
-                // With force set, the snapshot reads as empty, so every current item is reported
-                // as new; nothing is reported as updated or removed.
-                _force = true;
             }
 
             _stepListener.Step(_currentCompany, string.Format("Synkroniserar {0} - Förändringar detekteras.", _registerName()));

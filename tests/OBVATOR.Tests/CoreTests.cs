@@ -49,7 +49,7 @@ namespace OBVATOR.Tests
         [Theory]
         [InlineData(false, false, "Timestamp matchade för KST (inga förändringar)", "")]
         [InlineData(true, false, "Digest matchade för KST (inga förändringar)", "")]
-        [InlineData(true, true, "Synkroniserar KST - Klar.", "+10 +20 +30 +40 static")]
+        [InlineData(true, true, "Synkroniserar KST - Klar.", "+40 static")]
         public void WorkPackageSkipsRegisterWhoseTimestampOrDigestMatchesSnapshot(bool touch, bool change, string lastStep, string written)
         {
             _syncCostPools(new Steps());
@@ -58,7 +58,7 @@ namespace OBVATOR.Tests
             if (touch) File.SetLastWriteTimeUtc(file, DateTime.UtcNow.AddHours(1));
 
             var steps = new Steps();
-            // A changed digest reads the snapshot as empty, so every current record is sent as new.
+            // A changed digest diffs against the snapshot, so only the added record is sent.
             Assert.Equal(written, string.Join(" ", _syncCostPools(steps)));
             Assert.Equal(lastStep, steps.Last());
         }
