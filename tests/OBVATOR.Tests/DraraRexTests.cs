@@ -53,30 +53,29 @@ namespace OBVATOR.Tests
 
         /// <summary>
         /// Each row spoils invoice 2 of the queue 1, 2, 3: invoices 1 and 3 come through with no receipt, invoice 2
-        /// is left out with a Fail receipt holding the error (none when its number can't be read); the rows that
-        /// the adapter rejects are also reported damaged.
+        /// is left out, reported damaged, with a Fail receipt holding the error (none when its number can't be read).
         /// </summary>
-        public static TheoryData<Action<InvoiceItem>, string, bool> BadRows => new TheoryData<Action<InvoiceItem>, string, bool>
+        public static TheoryData<Action<InvoiceItem>, string> BadRows => new TheoryData<Action<InvoiceItem>, string>
         {
             // PaletteWebServiceAdapter._convertInvoiceItemsIntoRows
-            { i => i.InvoiceNo = "2a", null, true },
-            { i => i.Blocked = "kanske", "blockerad", true },
-            { i => i.SupplierInvoiceNo = "F234567890123456", "längre än 15 tecken", true },
-            { i => i.PayReference = "1234", "ogiltigt ocr-nummer", true },
-            { i => i.Supplier = " ", "leverantör", true },
-            { i => i.AccountCoding[0].Account = "", "kontonr", true },
-            { i => i.AccountCoding = null, "", true },
+            { i => i.InvoiceNo = "2a", null },
+            { i => i.Blocked = "kanske", "blockerad" },
+            { i => i.SupplierInvoiceNo = "F234567890123456", "längre än 15 tecken" },
+            { i => i.PayReference = "1234", "ogiltigt ocr-nummer" },
+            { i => i.Supplier = " ", "leverantör" },
+            { i => i.AccountCoding[0].Account = "", "kontonr" },
+            { i => i.AccountCoding = null, "" },
             // PaletteRepository's coding checks
-            { i => i.AccountCoding[0].Currency = "EUR", "Valutakod", false },
-            { i => Allocate(i.AccountCoding[0], new DateTime(2026, 3, 1), null), "endast till- ELLER fråndatum", false },
-            { i => Allocate(i.AccountCoding[0], new DateTime(2025, 12, 1), new DateTime(2026, 2, 28)), "utanför Edisons öppna räkenskapsår", false },
-            { i => i.AccountCoding[0].BaseAmount = 400m, "Valutakurs för konteringsrader", false },
-            { i => i.BaseAmount = i.AccountCoding[0].BaseAmount = 0m, "0.00 är en otillåten valutakurs", false },
+            { i => i.AccountCoding[0].Currency = "EUR", "Valutakod" },
+            { i => Allocate(i.AccountCoding[0], new DateTime(2026, 3, 1), null), "endast till- ELLER fråndatum" },
+            { i => Allocate(i.AccountCoding[0], new DateTime(2025, 12, 1), new DateTime(2026, 2, 28)), "utanför Edisons öppna räkenskapsår" },
+            { i => i.AccountCoding[0].BaseAmount = 400m, "Valutakurs för konteringsrader" },
+            { i => i.BaseAmount = i.AccountCoding[0].BaseAmount = 0m, "0.00 är en otillåten valutakurs" },
         };
 
         [Theory]
         [MemberData(nameof(BadRows))]
-        public void BadInvoiceRowGetsFailReceiptWhileGoodRowsPass(Action<InvoiceItem> spoil, string error, bool damaged)
+        public void BadInvoiceRowGetsFailReceiptWhileGoodRowsPass(Action<InvoiceItem> spoil, string error)
         {
             _client.Queue = new[] { Item(1), Item(2, spoil), Item(3) };
 
@@ -94,8 +93,7 @@ namespace OBVATOR.Tests
                 Assert.Equal(("1", "2", "2"), (receipt.InvoiceSeries, receipt.InvoiceNo, receipt.QueueStatus));
                 Assert.Contains(error, receipt.ErrorText);
             }
-            if (damaged)
-                Assert.True(_result.HasDamagedInvoices);
+            Assert.True(_result.HasDamagedInvoices);
         }
 
         [Fact]

@@ -70,7 +70,7 @@ namespace OBVATOR.Tests
             try
             {
                 presenter.StartJob(company);
-                Assert.Single(view.Results);
+                Assert.True(view.Results.Single().HasDamagedInvoices);
                 Assert.Empty(view.Failures);
 
                 var received = XDocument.Load(_paletteFile).Root.Element("Received");

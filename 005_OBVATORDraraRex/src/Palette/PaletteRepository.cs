@@ -37,9 +37,9 @@ namespace OBVATOR.DraraRex.Palette
         }
 
         /// <summary>
-        /// Each row that cannot be built gets a Fail receipt with number 0 and is skipped, so one
-        /// bad invoice does not stop the rest. Because this is an iterator, nothing is fetched
-        /// until the caller enumerates it.
+        /// Each row that cannot be built is reported damaged, gets a Fail receipt with number 0 and
+        /// is skipped, so one bad invoice does not stop the rest. Because this is an iterator,
+        /// nothing is fetched until the caller enumerates it.
         /// </summary>
         public IEnumerable<IInvoice> GetInvoicesInQueue(IJobResult jobResult)
         {
@@ -54,6 +54,7 @@ namespace OBVATOR.DraraRex.Palette
                     }
                     catch (InvoiceCreationException exc)
                     {
+                        jobResult.Damaged(exc.Message);
                         _adapter.InvoiceQueue_Reciept(exc.Series, exc.InvoiceNumber, 0, Status.Fail,
                             exc.Message);
                         continue;
