@@ -34,6 +34,7 @@ namespace OBVATOR.Tests
         {
             var output = new StringWriter();
             var oldOut = System.Console.Out;
+            var oldEdisonPath = OBVATOR.Core.ObvatorSettings.EdisonPath;
             System.Console.SetOut(output);
             try
             {
@@ -46,6 +47,7 @@ namespace OBVATOR.Tests
             finally
             {
                 System.Console.SetOut(oldOut);
+                OBVATOR.Core.ObvatorSettings.EdisonPath = oldEdisonPath;
                 // The job logs' appenders stay on their company loggers, pointing at the deleted folder.
                 log4net.LogManager.GetRepository().ResetConfiguration();
             }
