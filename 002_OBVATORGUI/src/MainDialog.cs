@@ -536,8 +536,9 @@ namespace OBVATOR.GUI {
         }
 
         private void ShowSettingsDialog() {
-            var settingsDialog = new SettingsDialog();
-            settingsDialog.ShowDialog(this);
+            using (var settingsDialog = new SettingsDialog()) {
+                settingsDialog.ShowDialog(this);
+            }
         }
 
         /// <summary>
@@ -547,11 +548,12 @@ namespace OBVATOR.GUI {
         private void toolStripButton_Andra_Click(object sender, EventArgs e) {
             var current = Cursor.Current;
             Cursor.Current = Cursors.WaitCursor;
-            var jobSettings = new JobSettings(_presenter.Configuration);
             var selectedCompany = SelectedCompany;
-            jobSettings.Company = selectedCompany;
-            if (jobSettings.ShowDialog() == DialogResult.OK) {
-                _presenter.ReloadList();
+            using (var jobSettings = new JobSettings(_presenter.Configuration)) {
+                jobSettings.Company = selectedCompany;
+                if (jobSettings.ShowDialog() == DialogResult.OK) {
+                    _presenter.ReloadList();
+                }
             }
 
             Focus(selectedCompany);
@@ -572,10 +574,11 @@ namespace OBVATOR.GUI {
         }
 
         private void toolStripButton_Nytt_Click(object sender, EventArgs e) {
-            var jobSettings = new JobSettings(_presenter.Configuration);
-            if (jobSettings.ShowDialog(this) == DialogResult.OK) {
-                _presenter.ReloadList();
-                Focus(jobSettings.SelectedCompany);
+            using (var jobSettings = new JobSettings(_presenter.Configuration)) {
+                if (jobSettings.ShowDialog(this) == DialogResult.OK) {
+                    _presenter.ReloadList();
+                    Focus(jobSettings.SelectedCompany);
+                }
             }
         }
 

@@ -119,13 +119,15 @@ namespace OBVATOR.GUI
         {
             // Only existing folders can be chosen; a cancelled browse leaves the text box as it
             // was.
-            var folderBrowserDialog = new FolderBrowserDialog
+            using (var folderBrowserDialog = new FolderBrowserDialog
             {
                 ShowNewFolderButton = false
-            };
-            if (folderBrowserDialog.ShowDialog(this) == DialogResult.OK)
+            })
             {
-                txtEdisonDatabase.Text = folderBrowserDialog.SelectedPath;
+                if (folderBrowserDialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    txtEdisonDatabase.Text = folderBrowserDialog.SelectedPath;
+                }
             }
         }
 
@@ -142,15 +144,17 @@ namespace OBVATOR.GUI
         }
         private void buttonAddNewMailAddress_Click(object sender, EventArgs e)
         {
-            var f = new FormErrorNotificationMailAddress(listBoxErrorNotificationMailAdresses.Items, "");
-            var resultat = f.ShowDialog();
-
-            if (resultat == DialogResult.OK)
+            using (var f = new FormErrorNotificationMailAddress(listBoxErrorNotificationMailAdresses.Items, ""))
             {
-                // An empty address from the sub-dialog is ignored even when it returns OK.
-                if ("" != f.errorNotificationMailAddress)
+                var resultat = f.ShowDialog();
+
+                if (resultat == DialogResult.OK)
                 {
-                    listBoxErrorNotificationMailAdresses.Items.Add(f.errorNotificationMailAddress);
+                    // An empty address from the sub-dialog is ignored even when it returns OK.
+                    if ("" != f.errorNotificationMailAddress)
+                    {
+                        listBoxErrorNotificationMailAdresses.Items.Add(f.errorNotificationMailAddress);
+                    }
                 }
             }
 
@@ -166,18 +170,20 @@ namespace OBVATOR.GUI
                 return;
             }
 
-            var f = new FormErrorNotificationMailAddress(listBoxErrorNotificationMailAdresses.Items, listBoxErrorNotificationMailAdresses.SelectedItem.ToString());
-            var resultat = f.ShowDialog();
-
-            if (resultat == DialogResult.OK)
+            using (var f = new FormErrorNotificationMailAddress(listBoxErrorNotificationMailAdresses.Items, listBoxErrorNotificationMailAdresses.SelectedItem.ToString()))
             {
-                if ("" != f.errorNotificationMailAddress)
+                var resultat = f.ShowDialog();
+
+                if (resultat == DialogResult.OK)
                 {
-                    // The old entry is removed by its text and the new one appended. Because the
-                    // list is Sorted, the edited address lands in sorted order, not at its old
-                    // position.
-                    listBoxErrorNotificationMailAdresses.Items.Remove(listBoxErrorNotificationMailAdresses.SelectedItem.ToString());
-                    listBoxErrorNotificationMailAdresses.Items.Add(f.errorNotificationMailAddress);
+                    if ("" != f.errorNotificationMailAddress)
+                    {
+                        // The old entry is removed by its text and the new one appended. Because the
+                        // list is Sorted, the edited address lands in sorted order, not at its old
+                        // position.
+                        listBoxErrorNotificationMailAdresses.Items.Remove(listBoxErrorNotificationMailAdresses.SelectedItem.ToString());
+                        listBoxErrorNotificationMailAdresses.Items.Add(f.errorNotificationMailAddress);
+                    }
                 }
             }
         }

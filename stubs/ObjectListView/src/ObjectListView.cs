@@ -72,10 +72,17 @@ namespace BrightIdeasSoftware
         }
 
         /// <summary>
-        /// Replaces the rows with one row per object, kept in the current sort order.
+        /// Replaces the rows with one row per object, kept in the current sort order. Called from
+        /// another thread, it runs on the list's thread.
         /// </summary>
         public void SetObjects(IEnumerable objects)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new Action<IEnumerable>(SetObjects), objects);
+                return;
+            }
+
             _filling = true;
             BeginUpdate();
             Items.Clear();
@@ -96,10 +103,17 @@ namespace BrightIdeasSoftware
         }
 
         /// <summary>
-        /// Shows the object's current property values again in its row.
+        /// Shows the object's current property values again in its row. Called from another thread,
+        /// it runs on the list's thread.
         /// </summary>
         public void RefreshObject(object rowObject)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new Action<object>(RefreshObject), rowObject);
+                return;
+            }
+
             var item = FindItem(rowObject);
             if (item == null)
             {
