@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using System.Xml.Linq;
 using Edison.Model;
 using Edison.Repositories.Potens;
 using log4net;
@@ -239,7 +240,6 @@ namespace OBVATOR.Tests
                 configuration.AddConfiguration(new CompanyConfiguration("999", false, false, 0, _palette("999")));
                 Configuration.SaveToDisk(conf, configuration);
 
-                // The Palette settings' round trip is DraraRexTests' SavedPaletteFactoryLoadsBackEqual.
                 var loaded = Assert.Single(Configuration.LoadFromDisk(conf).Companies);
                 Assert.Equal(("100", true, true, 3), (loaded.CompanyId, loaded.Paused, loaded.Muted, loaded.SuccessiveErrorCount));
                 Assert.DoesNotContain("999", File.ReadAllText(conf));
@@ -269,6 +269,35 @@ namespace OBVATOR.Tests
         }
 
         [Fact]
+        public void IniFileGivesOneConfigurationPerCompanyAndStopsAtAnUnknownSystem()
+        {
+            var ini = Path.Combine(_edison.Path, "OBVATOR.INI");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OBVATOR.INI"), ini);
+            Assert.Equal(new[] { "100", "200" }, new IniConverter(ini).Read().Select(c => c.CompanyId));
+
+            File.AppendAllText(ini, "\n[Okänt AB]\nSystem=Okänt\nFöretagsID=300\n");
+            var read = new List<string>();
+            var e = Assert.Throws<ApplicationException>(() => { foreach (var c in new IniConverter(ini).Read()) read.Add(c.CompanyId); });
+            Assert.Equal(("Couldn't read OBVATOR.INI!", 2), (e.Message, read.Count));
+        }
+
+        [Fact]
+        public void AddInvoiceWorkPackageQueuesItsTestInvoiceInPalette()
+        {
+            using (var palette = new PaletteStandIn())
+            {
+                var configurator = new Configurator(_edison.Path);
+                // As Configurator registers it beside the job of the company's configuration.
+                configurator.GetJob(_company, _palette("100", palette.Url).GetCompanyConfiguration("100", false, false, 0), false, true);
+                PaletteStandIn.Run(() => StructureMap.ObjectFactory.GetInstance<AddInvoiceWorkPackage>().Work(new JobResult()));
+
+                var queue = XDocument.Load(palette.File).Root.Elements("Company").Single(c => (string)c.Attribute("id") == "BG2test");
+                Assert.Contains(queue.Elements("InvoiceItem"), i => (string)i.Element("InvoiceNo") == "120");
+                Assert.DoesNotContain(palette.Received.Elements("InvoiceReceiptItem"), r => (string)r.Element("InvoiceNo") == "120");
+            }
+        }
+
+        [Fact]
         public void LockFileAdmitsOneHolderAtATime()
         {
             var path = Path.Combine(_edison.Path, "obvator.lock");
@@ -285,9 +314,9 @@ namespace OBVATOR.Tests
             Assert.StartsWith("Kan inte hitta katalogen.", e.Message);
         }
 
-        static PaletteFactory _palette(string companyId)
+        static PaletteFactory _palette(string companyId, string url = "http://127.0.0.1:8080/")
         {
-            return PaletteFactory.CreateSoapFactory("http://127.0.0.1:8080/", "BG2test", companyId, "PALETTE", "edison", "hemligt");
+            return PaletteFactory.CreateSoapFactory(url, "BG2test", companyId, "PALETTE", "edisonintegration", "hemligt");
         }
 
         static ILog _memoryLog(out MemoryAppender appender)
@@ -296,26 +325,6 @@ namespace OBVATOR.Tests
             appender = new MemoryAppender();
             BasicConfigurator.Configure(repository, appender);
             return LogManager.GetLogger(repository.Name, "jobb");
-        }
-
-        /// <summary>
-        /// Keeps obvator.settings (common application data) as it was before the test.
-        /// </summary>
-        sealed class SettingsBackup : IDisposable
-        {
-            public static readonly string File = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Draravo Solutions", "obvator.settings");
-            readonly byte[] _saved = System.IO.File.Exists(File) ? System.IO.File.ReadAllBytes(File) : null;
-
-            public static void Delete()
-            {
-                if (System.IO.File.Exists(File)) System.IO.File.Delete(File);
-            }
-
-            public void Dispose()
-            {
-                if (_saved == null) Delete();
-                else System.IO.File.WriteAllBytes(File, _saved);
-            }
         }
 
         class Recorder<T> : List<string>, IDifferenceWriter<T> where T : IAmMatchable

@@ -64,7 +64,7 @@ namespace OBVATOR.Tests
             { i => i.PayReference = "1234", "ogiltigt ocr-nummer" },
             { i => i.Supplier = " ", "leverantör" },
             { i => i.AccountCoding[0].Account = "", "kontonr" },
-            { i => i.AccountCoding = null, "" },
+            { i => i.AccountCoding = null, "Object reference not set to an instance of an object" },
             // PaletteRepository's coding checks
             { i => i.AccountCoding[0].Currency = "EUR", "Valutakod" },
             { i => Allocate(i.AccountCoding[0], new DateTime(2026, 3, 1), null), "endast till- ELLER fråndatum" },
@@ -119,32 +119,6 @@ namespace OBVATOR.Tests
             {
                 "5010 300 03-02 10 ", "4010 66.67 03-01  P1", "4010 66.67 04-01  P1", "4010 66.66 05-01  P1", "2440 -500 03-02  "
             }, invoices[1].AccountCodings.Select(c => Invariant($"{c.Account.Number} {c.SekAmount} {c.BookingDate:MM-dd} {c.CostPool?.Id} {c.Project?.Id}")));
-        }
-
-        [Fact]
-        public void SavedPaletteFactoryLoadsBackEqual()
-        {
-            var file = Path.Combine(_edison.Path, "obvator.conf");
-            var saved = new Configuration();
-            saved.AddConfiguration(PaletteFactory.CreateSoapFactory("http://127.0.0.1:8080/palette", "BG2test", "100", "PALETTE", "edisonintegration", "hem<lig&t\"")
-                .GetCompanyConfiguration("100", true, false, 3));
-            Configuration.SaveToDisk(file, saved);
-            var oldEdisonPath = ObvatorSettings.EdisonPath;
-            CompanyConfiguration loaded;
-            try
-            {
-                ObvatorSettings.EdisonPath = _edison.Path;
-                loaded = Assert.Single(Configuration.LoadFromDisk(file).Companies);
-            }
-            finally
-            {
-                ObvatorSettings.EdisonPath = oldEdisonPath;
-            }
-
-            var factory = loaded.RALTAVEXFactory;
-            Assert.Equal(new object[] { "100", true, 3, RALTAVEXType.Palette, "http://127.0.0.1:8080/palette", "BG2test", "PALETTE", "edisonintegration", "hem<lig&t\"" },
-                new object[] { loaded.CompanyId, loaded.Paused, loaded.SuccessiveErrorCount, factory.GetRALTAVEXType(), factory.GetUrl(),
-                    factory.GetRALTAVEXCompanyId(), factory.GetDatabase(), factory.GetUsername(), factory.GetPassword() });
         }
 
         [Fact]

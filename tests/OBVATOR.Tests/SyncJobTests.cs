@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Xml.Linq;
 using Edison.Model;
 using log4net;
 using OBVATOR.Core;
-using OBVATOR.DraraRex.Palette;
 using Xunit;
 
 namespace OBVATOR.Tests
@@ -21,30 +16,14 @@ namespace OBVATOR.Tests
     public class SyncJobTests : IDisposable
     {
         readonly SampleFolder _edison = new SampleFolder();
-        readonly string _paletteFile = Path.GetTempFileName();
-        readonly string _oldEdisonPath = ObvatorSettings.EdisonPath;
-        Process _palette;
+        readonly PaletteStandIn _palette = new PaletteStandIn();
+        readonly SettingsBackup _settings = new SettingsBackup();
 
         public void Dispose()
         {
-            ObvatorSettings.EdisonPath = _oldEdisonPath;
-            if (_palette != null && !_palette.HasExited) _palette.Kill();
-            File.Delete(_paletteFile);
+            _settings.Dispose();
+            _palette.Dispose();
             _edison.Dispose();
-        }
-
-        string StartPalette()
-        {
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "palette-sample.xml"), _paletteFile, true);
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            _palette = Process.Start(new ProcessStartInfo("mono",
-                $"\"{Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PaletteService.exe")}\" {port} \"{_paletteFile}\"")
-            { UseShellExecute = false, RedirectStandardOutput = true });
-            Assert.Contains("lyssnar", _palette.StandardOutput.ReadLine());
-            return $"http://127.0.0.1:{port}/";
         }
 
         [Fact]
@@ -52,12 +31,8 @@ namespace OBVATOR.Tests
         {
             // As the programs' XmlConfigurator does; an unconfigured log4net writes no job log.
             ((log4net.Repository.Hierarchy.Hierarchy)LogManager.GetRepository()).Configured = true;
-            var url = StartPalette();
             ObvatorSettings.EdisonPath = _edison.Path;
-            var configuration = new Configuration();
-            configuration.AddConfiguration(PaletteFactory.CreateSoapFactory(url, "BG2test", "100", "PALETTE", "edisonintegration", "hemligt")
-                .GetCompanyConfiguration("100", false, false, 0));
-            Configuration.SaveToDisk(Path.Combine(_edison.Path, "obvator.conf"), configuration);
+            _edison.WriteJobs(_palette.Url);
 
             var view = new RecordingView();
             var configurator = new Configurator(_edison.Path);
@@ -69,22 +44,22 @@ namespace OBVATOR.Tests
             var company = configurator.GetCompanyRepository().Get("100");
             try
             {
-                presenter.StartJob(company);
+                PaletteStandIn.Run(() => presenter.StartJob(company));
                 Assert.True(view.Results.Single().HasDamagedInvoices);
                 Assert.Empty(view.Failures);
 
-                var received = XDocument.Load(_paletteFile).Root.Element("Received");
+                var received = _palette.Received;
                 Assert.Equal(7, received.Elements("AccountItem").Count());
                 Assert.Equal(3, received.Elements("SupplierItem").Count());
                 var receipts = received.Elements("InvoiceReceiptItem").ToDictionary(r => (string)r.Element("InvoiceNo"), r => (string)r.Element("QueueStatus"));
                 Assert.Equal("1", receipts["101"]);
                 Assert.Equal("2", receipts["102"]);
                 Assert.Contains(File.ReadAllLines(Path.Combine(_edison.Path, "100", "LEVFAKT.EXD")), l => l.StartsWith("F;2;2026-11-10;1A;1-101;"));
-                var log = File.ReadAllText(JobLog.GetLogFilePathAndFilename("100", _edison.Path));
+                var log = _edison.JobLog("100");
                 Assert.Contains("<SyncStart", log);
                 Assert.Contains("<SyncEnd", log);
 
-                presenter.StartJob(company);
+                PaletteStandIn.Run(() => presenter.StartJob(company));
                 Assert.Equal("Inga förändringar.", view.Results[1].ToShortString());
             }
             finally
