@@ -24,8 +24,6 @@ namespace OBVATOR.Tests
         {
             System.Console.SetOut(_output);
             System.Console.SetError(_errors);
-            // As the program's log4net settings do; an unconfigured log4net writes no job log.
-            ((log4net.Repository.Hierarchy.Hierarchy)log4net.LogManager.GetRepository()).Configured = true;
         }
 
         public void Dispose()

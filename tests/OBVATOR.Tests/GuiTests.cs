@@ -33,8 +33,6 @@ namespace OBVATOR.Tests
         public GuiTests()
         {
             ObvatorSettings.EdisonPath = _edison.Path;
-            // As the program's log4net settings do; an unconfigured log4net writes no job log.
-            ((log4net.Repository.Hierarchy.Hierarchy)log4net.LogManager.GetRepository()).Configured = true;
         }
 
         public void Dispose()

@@ -22,6 +22,8 @@ namespace OBVATOR.Tests
                 Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
                 File.Copy(file, target);
             }
+            // As the programs' log4net settings do; an unconfigured log4net writes no job log.
+            ((log4net.Repository.Hierarchy.Hierarchy)log4net.LogManager.GetRepository()).Configured = true;
         }
 
         /// <summary>

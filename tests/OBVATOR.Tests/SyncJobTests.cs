@@ -29,17 +29,12 @@ namespace OBVATOR.Tests
         [Fact]
         public void SyncSendsMasterDataSavesQueuedInvoiceAndSendsItsReceipt()
         {
-            // As the programs' XmlConfigurator does; an unconfigured log4net writes no job log.
-            ((log4net.Repository.Hierarchy.Hierarchy)LogManager.GetRepository()).Configured = true;
             ObvatorSettings.EdisonPath = _edison.Path;
             _edison.WriteJobs(_palette.Url);
 
             var view = new RecordingView();
             var configurator = new Configurator(_edison.Path);
             var presenter = new MainPresenter(view, configurator, LogManager.GetLogger("OBVATOR"));
-            // As the console does: the presenter's error dialog leaves a WinForms context with no
-            // message loop, where Mono's web service calls wait.
-            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
             presenter.Initialize(configurator);
             var company = configurator.GetCompanyRepository().Get("100");
             try
