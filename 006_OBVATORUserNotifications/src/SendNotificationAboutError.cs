@@ -101,7 +101,8 @@ namespace OBVATOR.UserNotifications
 
         /// <summary>
         /// Resets the counters, the dialog and the recipient list before the timer starts. A due
-        /// time of 0 runs the first SendMail at once on a pool thread.
+        /// time of 0 runs the first SendMail at once on a pool thread, so the timer is stored before
+        /// it starts: SendMail begins by turning it off.
         /// </summary>
         public void StartErrorReportMailSender()
         {
@@ -111,7 +112,8 @@ namespace OBVATOR.UserNotifications
             ResetDialog();
             FetchMailAddressesAndSetSendStatusToBlank();
 
-            _timerCheckNextSendInterval = new Timer(SendMail, null, 0, _mailSendIntervalInMilliseconds);
+            _timerCheckNextSendInterval = new Timer(SendMail, null, Timeout.Infinite, _mailSendIntervalInMilliseconds);
+            _timerCheckNextSendInterval.Change(0, _mailSendIntervalInMilliseconds);
         }
 
         /// <summary>
