@@ -288,7 +288,9 @@ namespace OBVATOR.GUI {
             // Fills the bar on completion even if fewer steps were performed than announced.
             Invoke(new Action(() => { progressBar.Value = progressBar.Maximum; }));
             if (result.HasChanges && showErrorReportMessageBox) {
-                MessageBox.Show(result.ToString(), "Resultat av synkroniseringen", MessageBoxButtons.OK, icon);
+                // Shown on the window's thread: under Mono, closing a box that the job's thread shows
+                // can hang that thread.
+                Invoke(new Action(() => MessageBox.Show(result.ToString(), "Resultat av synkroniseringen", MessageBoxButtons.OK, icon)));
             }
 
             SetCompanyResult(company, result.ToShortString());
