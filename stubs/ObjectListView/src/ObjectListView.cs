@@ -135,8 +135,17 @@ namespace BrightIdeasSoftware
             }
         }
 
+        /// <summary>
+        /// Called from another thread, it runs on the list's thread.
+        /// </summary>
         public void Sort(OLVColumn column, SortOrder order)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new Action<OLVColumn, SortOrder>(Sort), column, order);
+                return;
+            }
+
             Sorting = order;
             ListViewItemSorter = new ColumnComparer(column, order);
             Sort();
