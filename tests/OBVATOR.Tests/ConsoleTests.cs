@@ -35,13 +35,6 @@ namespace OBVATOR.Tests
             _edison.Dispose();
         }
 
-        static int _main(params string[] args)
-        {
-            var result = -2;
-            PaletteStandIn.Run(() => result = Program.Main(args));
-            return result;
-        }
-
         [Fact]
         public void WithoutDbPathItPrintsTheHelpAndFails()
         {
@@ -68,7 +61,7 @@ namespace OBVATOR.Tests
             using (var palette = new PaletteStandIn())
             {
                 _edison.WriteJobs(palette.Url);
-                Assert.Equal(0, _main("--dbpath", _edison.Path, "--all"));
+                Assert.Equal(0, Program.Main("--dbpath", _edison.Path, "--all"));
                 Assert.Equal(new[] { "BG2test", "P100" }, palette.Received.Elements("AccountItem").Select(a => (string)a.Element("Company")).Distinct());
             }
         }
@@ -80,7 +73,7 @@ namespace OBVATOR.Tests
             {
                 _edison.WriteJobs(palette.Url);
                 _edison.Snapshot("200");
-                Assert.Equal(0, _main("--dbpath", _edison.Path, "-c", "200", "-f"));
+                Assert.Equal(0, Program.Main("--dbpath", _edison.Path, "-c", "200", "-f"));
                 // The snapshot matches, so only a full sync sends 200's accounts; 100 is not run.
                 Assert.Equal(File.ReadAllLines(Path.Combine(_edison.Path, "200", "KONTO.EXD")).Count(l => l != ""),
                     palette.Received.Elements("AccountItem").Count(a => (string)a.Element("Company") == "P100"));
@@ -99,7 +92,7 @@ namespace OBVATOR.Tests
                 var received = palette.Received.ToString();
                 System.Console.SetIn(new StringReader("hjälp\njob\nEXIT\nJOB\n"));
 
-                Assert.Equal(0, _main("--dbpath", _edison.Path, "--companyid", "100"));
+                Assert.Equal(0, Program.Main("--dbpath", _edison.Path, "--companyid", "100"));
 
                 var output = _output.ToString();
                 Assert.StartsWith("OBVATOR>Possible commands:", output);

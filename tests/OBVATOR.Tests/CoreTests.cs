@@ -289,7 +289,7 @@ namespace OBVATOR.Tests
                 var configurator = new Configurator(_edison.Path);
                 // As Configurator registers it beside the job of the company's configuration.
                 configurator.GetJob(_company, _palette("100", palette.Url).GetCompanyConfiguration("100", false, false, 0), false, true);
-                PaletteStandIn.Run(() => StructureMap.ObjectFactory.GetInstance<AddInvoiceWorkPackage>().Work(new JobResult()));
+                StructureMap.ObjectFactory.GetInstance<AddInvoiceWorkPackage>().Work(new JobResult());
 
                 var queue = XDocument.Load(palette.File).Root.Elements("Company").Single(c => (string)c.Attribute("id") == "BG2test");
                 Assert.Contains(queue.Elements("InvoiceItem"), i => (string)i.Element("InvoiceNo") == "120");

@@ -3,8 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
-using System.Windows.Forms;
 using System.Xml.Linq;
 using Xunit;
 
@@ -39,26 +37,6 @@ namespace OBVATOR.Tests
         public XElement Received
         {
             get { return XDocument.Load(File).Root.Element("Received") ?? new XElement("Received"); }
-        }
-
-        /// <summary>
-        /// Runs a job that calls Palette on a thread of its own while this thread handles window
-        /// messages. Mono's WinForms synchronization contexts all post to the thread that made the first
-        /// one, the test thread once a window has been made, and its web service calls can wait for such
-        /// a post.
-        /// </summary>
-        public static void Run(Action job)
-        {
-            Exception failure = null;
-            var thread = new Thread(() =>
-            {
-                try { job(); }
-                catch (Exception e) { failure = e; }
-            });
-            thread.Start();
-            while (!thread.Join(20))
-                Application.DoEvents();
-            if (failure != null) throw new AggregateException(failure);
         }
 
         public void Dispose()

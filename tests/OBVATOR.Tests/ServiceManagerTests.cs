@@ -14,7 +14,8 @@ using Xunit;
 namespace OBVATOR.Tests
 {
     /// <summary>
-    /// The monitor (under Xvfb), shown as the program shows it on a copy of the sample folder.
+    /// The monitor (under Xvfb) on the UI thread, shown as the program shows it on a copy of the sample
+    /// folder.
     /// </summary>
     public class ServiceManagerTests : IDisposable
     {
@@ -26,7 +27,7 @@ namespace OBVATOR.Tests
 
         public void Dispose()
         {
-            _dialog?.Dispose();
+            UiThread.Run(() => _dialog?.Dispose());
             File.Delete(_services);
             _settings.Dispose();
             _edison.Dispose();
@@ -57,53 +58,59 @@ namespace OBVATOR.Tests
         [Fact]
         public void CompaniesAreListedFromTheirLogsAndTheStatusColumnSortsByIcon()
         {
-            // 100's last run has a warning; 200's last run is clean.
-            File.WriteAllText(JobLog.GetLogFilePathAndFilename("100", _edison.Path),
-                "<SyncStart Time=\"2026-01-02 10:00:00\" />\n<Warning Time=\"2026-01-02 10:00:01\" />\n<SyncEnd Time=\"2026-01-02 10:00:02\" />\n");
-            File.WriteAllText(JobLog.GetLogFilePathAndFilename("200", _edison.Path),
-                "<SyncStart Time=\"2026-01-03 11:30:00\" />\n<SyncEnd Time=\"2026-01-03 11:30:02\" />\n");
-            Open();
+            UiThread.Run(() =>
+            {
+                // 100's last run has a warning; 200's last run is clean.
+                File.WriteAllText(JobLog.GetLogFilePathAndFilename("100", _edison.Path),
+                    "<SyncStart Time=\"2026-01-02 10:00:00\" />\n<Warning Time=\"2026-01-02 10:00:01\" />\n<SyncEnd Time=\"2026-01-02 10:00:02\" />\n");
+                File.WriteAllText(JobLog.GetLogFilePathAndFilename("200", _edison.Path),
+                    "<SyncStart Time=\"2026-01-03 11:30:00\" />\n<SyncEnd Time=\"2026-01-03 11:30:02\" />\n");
+                Open();
 
-            Assert.Equal(new[] { "100", "200" }, Rows.Select(r => r.ID));
-            Assert.Equal(new[] { "Exempelbolaget AB", "Provföretaget AB" }, Rows.Select(r => r.Foretag));
-            Assert.Equal(new[] { "2026-01-02 10:00", "2026-01-03 11:30" }, Rows.Select(r => r.LastRun));
-            Assert.Equal(new[] { "Pause", "Success" }, Rows.Select(r => r.StatusImageIndex));
-            Assert.Contains("problem", Rows[0].Resultat);
-            Assert.Equal("", Rows[1].Resultat);
+                Assert.Equal(new[] { "100", "200" }, Rows.Select(r => r.ID));
+                Assert.Equal(new[] { "Exempelbolaget AB", "Provföretaget AB" }, Rows.Select(r => r.Foretag));
+                Assert.Equal(new[] { "2026-01-02 10:00", "2026-01-03 11:30" }, Rows.Select(r => r.LastRun));
+                Assert.Equal(new[] { "Pause", "Success" }, Rows.Select(r => r.StatusImageIndex));
+                Assert.Contains("problem", Rows[0].Resultat);
+                Assert.Equal("", Rows[1].Resultat);
 
-            // A click on the status column (the first) puts the higher-ranked Success before Pause.
-            var list = Field<ObjectListView>("objectListView1");
-            typeof(MainDialog).GetMethod("ColumnClick", Flags).Invoke(_dialog, new object[] { null, new ColumnClickEventArgs(0) });
-            Assert.Equal(new[] { "200", "100" }, list.Items.Cast<OLVListItem>().Select(i => ((MainDialog.Configuration)i.RowObject).ID));
+                // A click on the status column (the first) puts the higher-ranked Success before Pause.
+                var list = Field<ObjectListView>("objectListView1");
+                typeof(MainDialog).GetMethod("ColumnClick", Flags).Invoke(_dialog, new object[] { null, new ColumnClickEventArgs(0) });
+                Assert.Equal(new[] { "200", "100" }, list.Items.Cast<OLVListItem>().Select(i => ((MainDialog.Configuration)i.RowObject).ID));
+            });
         }
 
         [Fact]
         public void StartAndStopChangeTheServiceAndTheButtonFollowsIt()
         {
-            File.WriteAllText(_services, "OBVATORService;Stopped\n");
-            Open();
-            // The placeholder images are blank, so the button's two images get colours of their own.
-            var images = Field<ImageList>("SyncButtonImages");
-            images.Images.Clear();
-            images.Images.Add("Synka", _filled(Color.Green));
-            images.Images.Add("Stoppa", _filled(Color.Red));
-            var button = Field<ToolStripButton>("toolStripButton_Synka");
-            Func<string> state = () => File.ReadAllText(_services).Trim() + " " + button.Enabled + " " +
-                (((Bitmap)button.Image).GetPixel(1, 1).ToArgb() == Color.Red.ToArgb() ? "Stoppa" : "Synka");
+            UiThread.Run(() =>
+            {
+                File.WriteAllText(_services, "OBVATORService;Stopped\n");
+                Open();
+                // The placeholder images are blank, so the button's two images get colours of their own.
+                var images = Field<ImageList>("SyncButtonImages");
+                images.Images.Clear();
+                images.Images.Add("Synka", _filled(Color.Green));
+                images.Images.Add("Stoppa", _filled(Color.Red));
+                var button = Field<ToolStripButton>("toolStripButton_Synka");
+                Func<string> state = () => File.ReadAllText(_services).Trim() + " " + button.Enabled + " " +
+                    (((Bitmap)button.Image).GetPixel(1, 1).ToArgb() == Color.Red.ToArgb() ? "Stoppa" : "Synka");
 
-            Pump();
-            Assert.Equal("OBVATORService;Stopped True Synka", state());
-            button.PerformClick();
-            Assert.Equal("OBVATORService;Running True Stoppa", state());
-            button.PerformClick();
-            Assert.Equal("OBVATORService;Stopped True Synka", state());
+                Pump();
+                Assert.Equal("OBVATORService;Stopped True Synka", state());
+                button.PerformClick();
+                Assert.Equal("OBVATORService;Running True Stoppa", state());
+                button.PerformClick();
+                Assert.Equal("OBVATORService;Stopped True Synka", state());
 
-            // Without the service the button is gone.
-            File.Delete(_services);
-            _dialog.Dispose();
-            Open();
-            Pump(600);
-            Assert.False(Field<ToolStripButton>("toolStripButton_Synka").Available);
+                // Without the service the button is gone.
+                File.Delete(_services);
+                _dialog.Dispose();
+                Open();
+                Pump(600);
+                Assert.False(Field<ToolStripButton>("toolStripButton_Synka").Available);
+            });
         }
 
         static Bitmap _filled(Color color)
@@ -116,18 +123,21 @@ namespace OBVATOR.Tests
         [Fact]
         public void LiveStatusShowsOnItsRowTheStatusLineAndTheBarAndNoFileMeansNoJob()
         {
-            Open();
-            var bar = Field<ProgressBar>("progressBar");
-            var statusFile = Path.Combine(_edison.Path, "obvator.status");
-            File.WriteAllLines(statusFile, new[] { "200", "Syncing", "Hämtar fakturor", "8", "3", "2026-02-01 09:15" });
-            Pump();
-            var row = Rows.Single(r => r.ID == "200");
-            Assert.Equal(("Syncing", "Hämtar fakturor", "2026-02-01 09:15", "Hämtar fakturor", 8, 3),
-                (row.StatusImageIndex, row.Resultat, row.LastRun, Field<Label>("progressStatusLabel").Text, bar.Maximum, bar.Value));
+            UiThread.Run(() =>
+            {
+                Open();
+                var bar = Field<ProgressBar>("progressBar");
+                var statusFile = Path.Combine(_edison.Path, "obvator.status");
+                File.WriteAllLines(statusFile, new[] { "200", "Syncing", "Hämtar fakturor", "8", "3", "2026-02-01 09:15" });
+                Pump();
+                var row = Rows.Single(r => r.ID == "200");
+                Assert.Equal(("Syncing", "Hämtar fakturor", "2026-02-01 09:15", "Hämtar fakturor", 8, 3),
+                    (row.StatusImageIndex, row.Resultat, row.LastRun, Field<Label>("progressStatusLabel").Text, bar.Maximum, bar.Value));
 
-            File.Delete(statusFile);
-            Pump();
-            Assert.Equal((50, 0), (bar.Maximum, bar.Value));
+                File.Delete(statusFile);
+                Pump();
+                Assert.Equal((50, 0), (bar.Maximum, bar.Value));
+            });
         }
     }
 }

@@ -39,7 +39,7 @@ namespace OBVATOR.Tests
             var company = configurator.GetCompanyRepository().Get("100");
             try
             {
-                PaletteStandIn.Run(() => presenter.StartJob(company));
+                presenter.StartJob(company);
                 Assert.True(view.Results.Single().HasDamagedInvoices);
                 Assert.Empty(view.Failures);
 
@@ -54,7 +54,7 @@ namespace OBVATOR.Tests
                 Assert.Contains("<SyncStart", log);
                 Assert.Contains("<SyncEnd", log);
 
-                PaletteStandIn.Run(() => presenter.StartJob(company));
+                presenter.StartJob(company);
                 Assert.Equal("Inga förändringar.", view.Results[1].ToShortString());
             }
             finally

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using System.Windows.Forms;
 using OBVATOR.Model;
 using OBVATOR.UserNotifications;
 using Xunit;
@@ -21,21 +20,15 @@ namespace OBVATOR.Tests
         [Fact]
         public void ARoundMarksTheBadAddressForResendAndTheGoodOneOk()
         {
-            // Started as a program starts it, on a thread that runs a message loop. Other tests touch
-            // Instance from threads without one (MainPresenter), so this round gets its own instance.
+            // Started as a program starts it, on the UI thread, in an instance of its own with this test's
+            // addresses: the shared one reads them through the presenter built last.
             SendNotificationAboutError sender = null;
-            var ui = new Thread(() =>
+            UiThread.Run(() =>
             {
-                var started = (SendNotificationAboutError)Activator.CreateInstance(typeof(SendNotificationAboutError), true);
-                started.SetReferenceToObvatorSettings(this);
-                started.StartErrorReportMailSender();
-                sender = started;
-                Application.Run();
-            }) { IsBackground = true };
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            for (int i = 0; i < 100 && sender == null; i++)
-                Thread.Sleep(100);
+                sender = (SendNotificationAboutError)Activator.CreateInstance(typeof(SendNotificationAboutError), true);
+                sender.SetReferenceToObvatorSettings(this);
+                sender.StartErrorReportMailSender();
+            });
             var receivers = (ConcurrentBag<MailRecipientAddressAndSendStatus>)typeof(SendNotificationAboutError)
                 .GetField("_errorMailReceivers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sender);
             try
