@@ -190,8 +190,7 @@ namespace OBVATOR_Service_Manager
 
         private Configuration GetConfigurationFromCompany(string companyid)
         {
-            // Ordinal, case-sensitive match. An unknown id throws, including from the timer tick
-            // when the status file names a company that is not listed.
+            // Ordinal, case-sensitive match. An unknown id throws.
             var config = _configurations.Where(c => string.CompareOrdinal(companyid, c.ID) == 0).FirstOrDefault();
             if (config == null)
                 throw new Exception($"MainDialog::GetConfigurationFromCompany({companyid}) - Company isn't present in the list.");
@@ -287,6 +286,9 @@ namespace OBVATOR_Service_Manager
                 return;
             }
 
+            // The controller keeps the status it last read until Refresh, so a start or stop made
+            // outside the program shows only after it.
+            _service.Refresh();
             switch (_service.Status)
             {
                 case ServiceControllerStatus.Stopped:
@@ -373,8 +375,8 @@ namespace OBVATOR_Service_Manager
                 progressBar.Value   = value;
             }
 
-            // With no company id, only the progress bar and buttons update.
-            if (id != null && id != "")
+            // With no company id, or one not in the list, only the progress bar and buttons update.
+            if (id != null && id != "" && _configurations.Any(c => c.ID == id))
             {
                 var c = this.GetConfigurationFromCompany(id);
                 c.StatusImageIndex = status;

@@ -71,8 +71,10 @@ namespace OBVATOR.GUI
                 {
                     // Assigning Text raises TextChanged again when the case changes, so validation
                     // re-runs on the lowercased text. The duplicate check below uses
-                    // case-sensitive ==.
+                    // case-sensitive ==. The caret is put back where it was, so typing goes on there.
+                    var caret = textBoxMailAddressReceiverOfNotification.SelectionStart;
                     textBoxMailAddressReceiverOfNotification.Text = textBoxMailAddressReceiverOfNotification.Text.ToLower();
+                    textBoxMailAddressReceiverOfNotification.SelectionStart = caret;
                     // The MailAddress is built only for its exceptions: FormatException for a
                     // malformed address, ArgumentException for an empty one. The instance is
                     // discarded.

@@ -615,7 +615,8 @@ namespace OBVATOR.GUI {
 
                 mailMessage.ShowDialog();
             }
-            catch (Exception) {
+            catch (Exception ex) {
+                WarnUser(ex.Message);
             }
         }
 

@@ -105,7 +105,9 @@ namespace OBVATOR.GUI
             ObvatorSettings.EdisonPath = txtEdisonDatabase.Text;
             // The list only ever receives strings from this dialog, so the cast holds.
             ObvatorSettings.ListErrorReportMailAddresses = listBoxErrorNotificationMailAdresses.Items.Cast<string>().ToList();
-            ObvatorSettings.SyncInterval = int.Parse(combo_synkIntervall.SelectedItem.ToString());
+            // With no selection (a stored interval outside the list) the stored interval is kept.
+            if (combo_synkIntervall.SelectedItem != null)
+                ObvatorSettings.SyncInterval = int.Parse(combo_synkIntervall.SelectedItem.ToString());
             ObvatorSettings.NightDisable = chkNightDisable.Checked;
             ObvatorSettings.SMTPServer = txtSMTPServer.Text;
             ObvatorSettings.SMTPSender = txtSMTPSender.Text;
@@ -529,6 +531,7 @@ namespace OBVATOR.GUI
             txtSMTPPassword.Name = "txtSMTPPassword";
             txtSMTPPassword.Size = new Size(255, 23);
             txtSMTPPassword.TabIndex = 9;
+            txtSMTPPassword.UseSystemPasswordChar = true;
             //
             // txtSMTPUsername
             //

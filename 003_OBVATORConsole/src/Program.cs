@@ -16,8 +16,8 @@ namespace OBVATOR.Console {
 			new HeadingInfo("Edison OBVATOR", "0.1");
 
 		/// <summary>
-		/// Returns -1 when arguments fail to parse or the company is missing, 0 otherwise,
-		/// including after test or all-jobs runs.
+		/// Returns -1 when arguments fail to parse, the company is missing or the all-jobs run
+		/// fails, 0 otherwise, including after test runs.
 		/// </summary>
 		public static int Main(params string[] args)
 		{
@@ -41,7 +41,10 @@ namespace OBVATOR.Console {
 				var before = DateTime.Now;
 				try {
 					RunAllJobs(options);
-				} catch (Exception) {}
+				} catch (Exception e) {
+					log.Error("Running all jobs failed.", e);
+					return -1;
+				}
 				var interval = DateTime.Now - before;
 				log.InfoFormat("Time taken: {0}", interval.ToString());
 				return 0;

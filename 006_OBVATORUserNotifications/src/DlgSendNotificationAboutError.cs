@@ -149,8 +149,8 @@ namespace OBVATOR.UserNotifications
                 if (! Visible)
                     Show();
 
-                // Let the ListView columns resize themselves to the row content.
-                listViewMailRecipients.AutoResizeColumns(ColumnHeaderAutoResizeStyle.ColumnContent);
+                // Let the ListView columns resize themselves to the row content and the headers.
+                listViewMailRecipients.AutoResizeColumns(ColumnHeaderAutoResizeStyle.HeaderSize);
             }
         }
 

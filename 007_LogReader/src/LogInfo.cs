@@ -219,14 +219,14 @@ namespace LogReader
             {
             }
 
-            //Loggarna är skrivna i UTF-7 eftersom UTF-8 gav fel tecken på t.ex. svenska å, ä och ö i PS-loggarna.
+            //Loggarna är skrivna i filappenderns kodning (Encoding.Default), så att svenska å, ä och ö läses rätt.
             string xmlString;
             try
             {
                 // The file holds several top-level elements, so it is wrapped in a Root element to
                 // make it one XML document; without the wrapper XmlReader fails on the second
                 // top-level element.
-                xmlString = "<Root>\n" + System.IO.File.ReadAllText(filePath, System.Text.Encoding.UTF7) + "\n</Root>";
+                xmlString = "<Root>\n" + System.IO.File.ReadAllText(filePath, System.Text.Encoding.Default) + "\n</Root>";
             }
             catch (FileNotFoundException)
             {

@@ -35,7 +35,7 @@ namespace LogReader
             {
                 //  Det är inte en korrekt XML-fil. Kopiera in några loggar i
                 //  valfri XML-editor för att se hur det ser ut.
-                fileText = "<Root>\n" + File.ReadAllText(filePath, Encoding.UTF7) + "\n</Root>";
+                fileText = "<Root>\n" + File.ReadAllText(filePath, Encoding.Default) + "\n</Root>";
             }
             catch (FileNotFoundException)
             {

@@ -26,9 +26,9 @@ namespace LogReader
             {
                 return 0;
             }
-            // A post with no time never compares as less, so it always gets 1 and lands last
+            // A post with no time compares as greater than one with a time, so it lands last
             // ascending, first descending.
-            var sortSum = (logPost1.Time < logPost2.Time) ? -1 : 1;
+            var sortSum = (logPost1.Time < logPost2.Time || logPost2.Time == null) ? -1 : 1;
             if (_direction == ListSortDirection.Descending)
             {
                 sortSum *= -1;

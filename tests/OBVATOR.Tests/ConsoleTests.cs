@@ -64,6 +64,8 @@ namespace OBVATOR.Tests
                 Assert.Equal(0, Program.Main("--dbpath", _edison.Path, "--all"));
                 Assert.Equal(new[] { "BG2test", "P100" }, palette.Received.Elements("AccountItem").Select(a => (string)a.Element("Company")).Distinct());
             }
+            // A folder that can't be locked halts the run, which fails.
+            Assert.Equal(-1, Program.Main("--dbpath", Path.Combine(_edison.Path, "saknas"), "--all"));
         }
 
         [Fact]

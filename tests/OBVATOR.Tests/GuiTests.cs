@@ -134,11 +134,14 @@ namespace OBVATOR.Tests
         {
             UiThread.Run(() =>
             {
+                // 7 is not one of the listed intervals, so the combo shows none.
+                ObvatorSettings.SyncInterval = 7;
                 using (var other = new SampleFolder())
                 using (var dialog = new SettingsDialog())
                 {
                     dialog.Show();
                     T Control<T>(string name) => (T)typeof(SettingsDialog).GetField(name, Flags).GetValue(dialog);
+                    Assert.True(Control<TextBox>("txtSMTPPassword").UseSystemPasswordChar);
 
                     Control<TextBox>("txtEdisonDatabase").Text = Path.Combine(other.Path, "100");
                     Control<Button>("okButton").PerformClick();
@@ -146,7 +149,16 @@ namespace OBVATOR.Tests
 
                     Control<TextBox>("txtEdisonDatabase").Text = other.Path;
                     Control<Button>("okButton").PerformClick();
-                    Assert.Equal(("", other.Path), (Control<Label>("labelErrorMessage").Text, ObvatorSettings.EdisonPath));
+                    Assert.Equal(("", other.Path, 7), (Control<Label>("labelErrorMessage").Text, ObvatorSettings.EdisonPath, ObvatorSettings.SyncInterval));
+                }
+
+                // Ny's address box lowercases as the user types, and the typing goes on where it was.
+                using (var address = new FormErrorNotificationMailAddress(new ListBox().Items, ""))
+                {
+                    address.Show();
+                    var box = (TextBox)typeof(FormErrorNotificationMailAddress).GetField("textBoxMailAddressReceiverOfNotification", Flags).GetValue(address);
+                    foreach (var key in "ekoNomi@Ex.se") box.SelectedText = key.ToString();
+                    Assert.Equal("ekonomi@ex.se", box.Text);
                 }
             });
         }

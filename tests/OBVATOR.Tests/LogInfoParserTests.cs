@@ -25,7 +25,7 @@ namespace OBVATOR.Tests
         {
             var log = Parse(
                 "<SyncStart Time=\"2026-01-02 10:00:00\" Text=\"start\" />\n" +
-                "<Info Time=\"2026-01-02 10:00:01\" Text=\"one\" />\n" +
+                "<Info Time=\"2026-01-02 10:00:01\" Text=\"Överfört 1+1 konto\" />\n" +
                 "<Unknown Time=\"2026-01-02 10:00:01\" Text=\"dropped\" />\n" +
                 "<Warning Time=\"2026-01-02 10:00:02\" Text=\"two\" />\n" +
                 "<SyncEnd Time=\"2026-01-02 10:00:03\" Text=\"end\" />\n" +
@@ -37,7 +37,7 @@ namespace OBVATOR.Tests
             Assert.Equal(Path.GetFileNameWithoutExtension(_file), log.Company);
             Assert.Equal(3, log.Count);
             Assert.Equal(new DateTime(2026, 1, 2, 10, 0, 3), log[0].EndTime);
-            Assert.Equal(new[] { "one", "two" }, log[0].Posts.ConvertAll(p => p.Text));
+            Assert.Equal(new[] { "Överfört 1+1 konto", "two" }, log[0].Posts.ConvertAll(p => p.Text));
             Assert.Equal(1, log[0].NumWarnings);
             Assert.Null(log[1].EndTime);
             Assert.Equal(2, log[1].NumErrors);

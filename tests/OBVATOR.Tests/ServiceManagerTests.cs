@@ -103,6 +103,10 @@ namespace OBVATOR.Tests
                 Assert.Equal("OBVATORService;Running True Stoppa", state());
                 button.PerformClick();
                 Assert.Equal("OBVATORService;Stopped True Synka", state());
+                // Started outside the program: the timer shows it.
+                File.WriteAllText(_services, "OBVATORService;Running\n");
+                Pump();
+                Assert.Equal("OBVATORService;Running True Stoppa", state());
 
                 // Without the service the button is gone.
                 File.Delete(_services);
@@ -137,6 +141,12 @@ namespace OBVATOR.Tests
                 File.Delete(statusFile);
                 Pump();
                 Assert.Equal((50, 0), (bar.Maximum, bar.Value));
+
+                // A company not in the list, such as one added after the start, leaves the rows alone.
+                Field<System.Windows.Forms.Timer>("timer1").Stop();
+                File.WriteAllLines(statusFile, new[] { "300", "Syncing", "Hämtar fakturor", "8", "3", "2026-02-01 09:15" });
+                typeof(MainDialog).GetMethod("timer1_Tick", Flags).Invoke(_dialog, new object[] { null, EventArgs.Empty });
+                Assert.Equal((8, 3), (bar.Maximum, bar.Value));
             });
         }
     }

@@ -10,6 +10,7 @@ namespace System.ServiceProcess
     {
         private static readonly string _stateFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "services.txt");
         private readonly string _name;
+        private ServiceControllerStatus? _status;
 
         public ServiceController(string name)
         {
@@ -26,15 +27,25 @@ namespace System.ServiceProcess
         }
 
         /// <summary>
-        /// Read from the state file on every call, so a state written by someone else shows at once.
+        /// Read from the state file once and kept until Refresh, as the service control manager's
+        /// controller does.
         /// </summary>
         public ServiceControllerStatus Status
         {
             get
             {
-                var lines = _readLines();
-                return (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus), lines[_lineIndex(lines)].Split(';')[1].Trim());
+                if (_status == null)
+                {
+                    var lines = _readLines();
+                    _status = (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus), lines[_lineIndex(lines)].Split(';')[1].Trim());
+                }
+                return _status.Value;
             }
+        }
+
+        public void Refresh()
+        {
+            _status = null;
         }
 
         /// <summary>
@@ -53,7 +64,7 @@ namespace System.ServiceProcess
         public void WaitForStatus(ServiceControllerStatus desiredStatus, TimeSpan timeout)
         {
             var end = DateTime.Now + timeout;
-            while (Status != desiredStatus)
+            for (Refresh(); Status != desiredStatus; Refresh())
             {
                 if (DateTime.Now > end)
                     throw new TimeoutException("Time out has expired and the operation has not been completed.");
