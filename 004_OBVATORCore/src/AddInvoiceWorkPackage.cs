@@ -35,8 +35,8 @@ namespace OBVATOR.Core
         #region IWorkPackage Members
 
         /// <summary>
-        /// Any exception from the insert is reported to the step listener and logged, never
-        /// rethrown, so the caller's job result is never told of the failure.
+        /// Any exception from the insert is reported to the step listener, logged and recorded as an
+        /// error in the job result, never rethrown.
         /// </summary>
         public void Work(IJobResult result)
         {
@@ -50,6 +50,7 @@ namespace OBVATOR.Core
             {
                 var errorMessage = "Fakturan kunde inte skapas pga ett oväntat fel." + "\n\n" + e.Message + ":" + "\r\n" + e.StackTrace;
                 _stepListener.Step(_company, errorMessage);
+                result.Error(errorMessage);
                 _log.Error(errorMessage + "\n\nStacktrace:\n" + e.StackTrace);
             }
 

@@ -78,7 +78,8 @@ namespace OBVATOR.Core
             var companyNodes = doc.SelectNodes("//company");
 
             var changed = false;
-            foreach (XmlNode companyNode in companyNodes)
+            // A copy of the node list, since dropping a node from the live list would skip the next.
+            foreach (XmlNode companyNode in companyNodes.Cast<XmlNode>().ToList())
             {
                 var companyId = companyNode.Attributes["id"].Value;
 

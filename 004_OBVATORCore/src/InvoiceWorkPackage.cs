@@ -110,6 +110,14 @@ namespace OBVATOR.Core
                             result.Warning(mvw.Message);
                             _log.Warn(mvw.Message);
 
+                            // The warning came before the check above, so an invoice that an earlier
+                            // run saved is caught here and not saved again.
+                            if (_validator.InvoiceAlreadyExistsInDraravo(_company, invoice))
+                            {
+                                _statusReporter.InvoiceSuccess(invoice);
+                                _log.WarnFormat("Faktura {0} hämtad från RALTAVEX. Fakturan fanns redan i Draravo med ver LA:{1} ", invoice.ExternalId, invoice.BookingNumber);
+                                continue;
+                            }
                             _invoiceRepository.Save(invoice, _company);
                             _statusReporter.InvoiceSuccess(invoice);
                             result.Add(ModelType.Invoice);

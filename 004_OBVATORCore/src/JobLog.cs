@@ -75,11 +75,11 @@ namespace OBVATOR.Core
                 var logFileInfo = new FileInfo(logFileFull);
                 if (logFileInfo.Length > _fileMaxSize)
                 {
-                    // The whole file is read into memory. Reading and writing use the same
-                    // encoding, so the kept lines are written back unchanged.
-                    var logFilelines = File.ReadLines(logFileFull, Encoding.UTF7).Select(l => l).ToList();
+                    // The whole file is read into memory. Reading and writing use the file
+                    // appender's encoding, so the kept lines are written back unchanged.
+                    var logFilelines = File.ReadLines(logFileFull, Encoding.Default).Select(l => l).ToList();
                     var logFileTemp = logFileFull + "2";
-                    using (var writer = new StreamWriter(logFileTemp, false, Encoding.UTF7))
+                    using (var writer = new StreamWriter(logFileTemp, false, Encoding.Default))
                     {
                         // Worked example: a 100,000,000-byte file gives 100,000,000 / 56,250,000 ≈
                         // 1.78. Out of 1000 lines, 1000 / 1.78 = 562 are kept, so writing starts

@@ -168,7 +168,7 @@ namespace OBVATOR.Core
             {
                 // The log is a sequence of top-level elements with no single root, so it is
                 // wrapped in Root to make it readable as one XML document.
-                string logFileText = "<Root>\n" + File.ReadAllText(logFile, Encoding.UTF7) + "\n</Root>";
+                string logFileText = "<Root>\n" + File.ReadAllText(logFile, Encoding.Default) + "\n</Root>";
                 using (var stream = _generateStreamFromString(logFileText))
                 {
                     XmlReader reader = XmlReader.Create(stream);
@@ -497,7 +497,8 @@ namespace OBVATOR.Core
             {
                 job.Log.Error("EdisonFatalException i MainPresenter.RunJob().");
                 _view.JobFailed(company, exception.Message, showErrorReportMessageBox);
-                return false;
+                // Passed on, so the caller halts the program.
+                throw;
             }
             catch (Exception exception)
             {
@@ -664,7 +665,9 @@ namespace OBVATOR.Core
                                     
                                     if (job.JobResult.HasErrors || job.JobResult.HasDamagedInvoices || job.JobResult.HasWarnings)
                                     { 
-                                        mailSender.SendMessage(job.JobResult.ToShortString(), job.JobResult.ToString(), _getLastLogEntry(company), true);
+                                        // A muted company's error mail stays silenced.
+                                        if (!companyConfiguration.Muted)
+                                            mailSender.SendMessage(job.JobResult.ToShortString(), job.JobResult.ToString(), _getLastLogEntry(company), true);
                                     }
                                     else if (ObvatorSettings.SuccessMail)
                                     { 

@@ -8,14 +8,10 @@ using System.Web;
 
 namespace OBVATOR.Core
 {
-    /// <summary>
-    /// Settings and logger are static, so the most recently built sender's settings apply to every
-    /// instance.
-    /// </summary>
     public class SmtpEmailSender
     {
-        private static ILog _logger;
-        private static SmtpConfiguration _settings;
+        private ILog _logger;
+        private SmtpConfiguration _settings;
         public SmtpEmailSender( SmtpConfiguration settings, ILog logger = null)
         {
             _settings = settings;
@@ -46,7 +42,15 @@ namespace OBVATOR.Core
             if (highPriority)
                 m.Priority = MailPriority.High;
 
-            smtp.Send(m);
+            try
+            {
+                smtp.Send(m);
+            }
+            finally
+            {
+                m.Dispose();
+                smtp.Dispose();
+            }
         }
 
         /// <summary>

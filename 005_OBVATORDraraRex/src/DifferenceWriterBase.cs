@@ -87,12 +87,13 @@ namespace OBVATOR.DraraRex
             }
             catch (EdisonModelValidationException e)
             {
-                // Here validation errors go only to the job result, and warnings only to the log.
+                _log.Error(e.Message);
                 jobResult.Error(e.Message);
             }
             catch (WarnException e)
             {
                 _log.Warn(e.Message);
+                jobResult.Warning(e.Message);
             }
             return false;
         }

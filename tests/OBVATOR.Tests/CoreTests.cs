@@ -85,6 +85,7 @@ namespace OBVATOR.Tests
                 _invoice("1-3", march, codingDate: new DateTime(2026, 1, 20)), // coding in a locked period
                 _invoice("1-4", march), _invoice("1-4", march),               // saved, then already in Edison
                 _invoice("1-5", march, supplierInvoiceId: "75001"),           // warning: number used by LA 1
+                _invoice("1-5", march, supplierInvoiceId: "75001"),           // warning again, then already in Edison
                 _invoice("1-6", march, account: "6991"),                      // error: blocked account
             });
             var result = new JobResult();
@@ -96,12 +97,12 @@ namespace OBVATOR.Tests
             };
             package.Work(result);
 
-            Assert.Equal(new[] { "utanför 1-1", "fel 1-2", "fel 1-3", "ok 1-4", "ok 1-4", "ok 1-5", "fel 1-6" }, fhs.Reports);
+            Assert.Equal(new[] { "utanför 1-1", "fel 1-2", "fel 1-3", "ok 1-4", "ok 1-4", "ok 1-5", "ok 1-5", "fel 1-6" }, fhs.Reports);
             Assert.Equal(new[] { "1 ", "2 1-4", "3 1-5" },
                 new InvoiceRepository(_edison.Path, false).GetAll(_company).Select(i => i.BookingNumber + " " + i.ExternalId));
             Assert.Equal("Nya poster: 2, Uppdaterade: 0, Borttagna: 0", result.ToShortString(ModelType.Invoice));
             var report = result.ToString();
-            Assert.Contains("1 varning inträffade:", report);
+            Assert.Contains("2 varningar inträffade:", report);
             Assert.Contains("3 fakturor kunde inte överföras pga fel.", report);
             Assert.Contains("1 faktura har fakturadatum utanför", report);
             // BeHiLogger: time;year;user@domain;machine;domain;object type+action+context;text;
@@ -193,6 +194,15 @@ namespace OBVATOR.Tests
                     var saved = Configuration.LoadFromDisk(conf)["100"];
                     Assert.Equal((4, true), (saved.SuccessiveErrorCount, saved.Muted));
 
+                    // A timed cycle runs the muted company through to its end without mailing its errors.
+                    ObvatorSettings.SMTPServer = "127.0.0.1";
+                    ObvatorSettings.ListErrorReportMailAddresses = new List<string> { "ekonomi@127.0.0.1" };
+                    var repositories = configurator.Repositories;
+                    job.Started = presenter.StopJob;
+                    presenter.StartAutoSync(true);
+                    Assert.True(System.Threading.SpinWait.SpinUntil(() => configurator.Repositories == repositories + 2, 30000));
+                    job.Started = null;
+
                     job.Fails = false;
                     presenter.StartJob(_company);
                     Assert.Equal("0", state());
@@ -236,14 +246,25 @@ namespace OBVATOR.Tests
                 var conf = Path.Combine(_edison.Path, "obvator.conf");
                 Assert.Empty(Configuration.LoadFromDisk(conf).Companies);
                 var configuration = new Configuration();
-                configuration.AddConfiguration(new CompanyConfiguration("100", true, true, 3, _palette("100")));
                 configuration.AddConfiguration(new CompanyConfiguration("999", false, false, 0, _palette("999")));
+                configuration.AddConfiguration(new CompanyConfiguration("100", true, true, 3, _palette("100")));
                 Configuration.SaveToDisk(conf, configuration);
 
                 var loaded = Assert.Single(Configuration.LoadFromDisk(conf).Companies);
                 Assert.Equal(("100", true, true, 3), (loaded.CompanyId, loaded.Paused, loaded.Muted, loaded.SuccessiveErrorCount));
                 Assert.DoesNotContain("999", File.ReadAllText(conf));
             }
+        }
+
+        [Fact]
+        public void LogOverItsSizeLimitKeepsItsNewestLinesAsWritten()
+        {
+            var file = JobLog.GetLogFilePathAndFilename("100", _edison.Path);
+            var line = "<Info Time=\"2026-01-02 10:00:01\" Text=\"Överfört 1+1 konto till Åre\" />";
+            File.WriteAllLines(file, Enumerable.Repeat(line, 75000000 / System.Text.Encoding.Default.GetByteCount(line) + 1), System.Text.Encoding.Default);
+            JobLog.CreateJobLog(_company, _edison.Path);
+            Assert.InRange(new FileInfo(file).Length, 1, 75000000);
+            Assert.Equal(new[] { line }, File.ReadLines(file, System.Text.Encoding.Default).Distinct());
         }
 
         [Fact]
@@ -295,6 +316,10 @@ namespace OBVATOR.Tests
                 Assert.Contains(queue.Elements("InvoiceItem"), i => (string)i.Element("InvoiceNo") == "120");
                 Assert.DoesNotContain(palette.Received.Elements("InvoiceReceiptItem"), r => (string)r.Element("InvoiceNo") == "120");
             }
+            // With Palette gone the insert fails, and the job result says so.
+            var result = new JobResult();
+            StructureMap.ObjectFactory.GetInstance<AddInvoiceWorkPackage>().Work(result);
+            Assert.True(result.HasErrors);
         }
 
         [Fact]
@@ -381,8 +406,11 @@ namespace OBVATOR.Tests
             public IJobResult JobResult { get; private set; }
             public int NumberOfSteps => 1;
 
+            public Action Started;
+
             public IJobResult Start()
             {
+                Started?.Invoke();
                 JobResult = new JobResult();
                 if (Fails) JobResult.Error("Palette svarar inte");
                 return JobResult;
@@ -406,8 +434,9 @@ namespace OBVATOR.Tests
                 _job = job;
             }
 
+            public int Repositories;
             public string DatabasePath { get; }
-            public ICompanyRepository GetCompanyRepository() { return new CompanyRepository(DatabasePath); }
+            public ICompanyRepository GetCompanyRepository() { Repositories++; return new CompanyRepository(DatabasePath); }
             public IFiscalYearRepository GetFiscalYearRepository() { return new FiscalYearRepository(DatabasePath); }
             public ActiveYearPicker GetActiveYearPicker(Company company) { return new ActiveYearPicker(company, GetFiscalYearRepository()); }
             public IJob GetJob(Company company, CompanyConfiguration companyConfiguration, bool fullSync, bool update) { return _job; }
