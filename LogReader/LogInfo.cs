@@ -41,8 +41,8 @@ namespace LogReader
                 // take precedence over warnings, then green for a clean run.
                 if (EndTime == null) return Brushes.Black;
                 if (NumErrors > 0) return new BrushConverter().ConvertFrom("#ff4539") as SolidColorBrush;
-                if (NumWarnings > 0) return new BrushConverter().ConvertFrom("#ffff85") as SolidColorBrush; ;
-                return new BrushConverter().ConvertFrom("#c2ff73") as SolidColorBrush; ;
+                if (NumWarnings > 0) return new BrushConverter().ConvertFrom("#ffff85") as SolidColorBrush;
+                return new BrushConverter().ConvertFrom("#c2ff73") as SolidColorBrush;
             }
         }
 
