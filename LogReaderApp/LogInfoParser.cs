@@ -163,8 +163,8 @@ namespace LogReader
         {
             LogPost.Type type;
             // True means the name did parse as a type.
-            var notLogPost = Enum.TryParse(xmlReader.Name, false, out type);
-            if (!notLogPost)
+            var isLogPost = Enum.TryParse(xmlReader.Name, false, out type);
+            if (!isLogPost)
             {
                 return null;
             }
