@@ -31,9 +31,8 @@ namespace LogReader
         {
             InitializeComponent();
             
-            var commandLineArgs = App.CommandLineArgs;
             // Null when no argument is given; LoadLogInfo then closes the window.
-            _filename = commandLineArgs.FirstOrDefault();
+            _filename = App.CommandLineArgs.FirstOrDefault();
 
             LoadLogInfo();
             // Set after loading, so changes made while parsing may not light the button.
@@ -116,8 +115,6 @@ namespace LogReader
                 Close();
                 return;
             }
-
-            var fileExist = File.Exists(_filename);
 
             // Disabled while loading; switched back on only if every attempt failed or the timer
             // sees a newer write.
