@@ -107,7 +107,7 @@ namespace LogReader
         {
             var startTime = ParseTime(xmlReader);
             // Stays null unless a SyncEnd is found before the file or the next run ends.
-            var endTime = (DateTime?) null;
+            DateTime? endTime = null;
             var posts = new LogPosts();
 
             while (xmlReader.Read())
