@@ -28,12 +28,12 @@ namespace LogReader
             }
             // A post with no time compares as greater than one with a time, so it lands last
             // ascending, first descending.
-            var sortSum = (logPost1.Time < logPost2.Time || logPost2.Time == null) ? -1 : 1;
+            var comparison = (logPost1.Time < logPost2.Time || logPost2.Time == null) ? -1 : 1;
             if (_direction == ListSortDirection.Descending)
             {
-                sortSum *= -1;
+                comparison *= -1;
             }
-            return sortSum;
+            return comparison;
         }
     }
 
@@ -54,12 +54,12 @@ namespace LogReader
             var logPost1 = x as LogPost;
             var logPost2 = y as LogPost;
 
-            var sortSum = string.CompareOrdinal(logPost1.Text, logPost2.Text);
+            var comparison = string.CompareOrdinal(logPost1.Text, logPost2.Text);
             if (_direction == ListSortDirection.Descending)
             {
-                sortSum *= -1;
+                comparison *= -1;
             }
-            return sortSum;
+            return comparison;
         }
     }
 }
