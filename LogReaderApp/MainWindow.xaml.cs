@@ -213,7 +213,7 @@ namespace LogReader
             }
         }
         
-           private void btnOpenDir_Click(object sender, RoutedEventArgs e)
+        private void btnOpenDir_Click(object sender, RoutedEventArgs e)
         {
             try
             {
