@@ -141,7 +141,7 @@ namespace OBVATOR.UserNotifications
         public void StopSendMailTimer()
         {
             _interruptMailSending = true;
-            _timerCheckNextSendInterval.Change(-1, _mailSendIntervalInMilliseconds);
+            _timerCheckNextSendInterval.Change(Timeout.Infinite, _mailSendIntervalInMilliseconds);
         }
 
         /// <summary>
@@ -153,7 +153,7 @@ namespace OBVATOR.UserNotifications
             try
             {
                 // From now on until we determine if we shall continue => Turn off time-outs:
-                _timerCheckNextSendInterval.Change(-1, _mailSendIntervalInMilliseconds);
+                _timerCheckNextSendInterval.Change(Timeout.Infinite, _mailSendIntervalInMilliseconds);
 
                 // Let us create a copy of the bag so that we _might_ be able to change it "simultaneously"
                 // while sending the mail...
