@@ -157,7 +157,7 @@ namespace OBVATOR.UserNotifications
 
                 // Let us create a copy of the bag so that we _might_ be able to change it "simultaneously"
                 // while sending the mail...
-                List<MailRecipientAddressAndSendStatus> copyOfBag = _errorMailReceivers.Select(a => a).ToList();
+                List<MailRecipientAddressAndSendStatus> copyOfBag = _errorMailReceivers.ToList();
 
                 WebServiceMailMessage mail = new WebServiceMailMessage();
                 foreach (var receiver in copyOfBag)
