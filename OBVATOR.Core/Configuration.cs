@@ -85,8 +85,8 @@ namespace OBVATOR.Core
 
                 // The company list is fetched again for every node; ids are compared ordinally, so
                 // case matters.
-                var company = edisonCompanyRepo.GetAll().Where(a => string.CompareOrdinal(a.Id, companyId) == 0).Any();
-                if (!company)
+                var companyExists = edisonCompanyRepo.GetAll().Where(a => string.CompareOrdinal(a.Id, companyId) == 0).Any();
+                if (!companyExists)
                 {
                     companyNode.ParentNode.RemoveChild(companyNode);
                     changed = true;
