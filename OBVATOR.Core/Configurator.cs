@@ -56,11 +56,10 @@ namespace OBVATOR.Core
             return GetInstance<ActiveYearPicker>();
         }
 
-        public IJob GetJob(Company company, CompanyConfiguration companyCompanyConfiguration, bool fullSynchronize, bool update)
+        public IJob GetJob(Company company, CompanyConfiguration companyConfiguration, bool fullSynchronize, bool update)
         {
-            _setupObjectFactory(company, companyCompanyConfiguration, fullSynchronize, update);
-            var holder = GetInstance<IJob>();
-            return holder;
+            _setupObjectFactory(company, companyConfiguration, fullSynchronize, update);
+            return GetInstance<IJob>();
         }
 
         /// <summary>
