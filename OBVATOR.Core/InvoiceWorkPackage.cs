@@ -64,10 +64,10 @@ namespace OBVATOR.Core
                     // counts as a future invoice, not as damaged.
                     if (!_fiscalYear.IsWithinYear(invoice.Date))
                     {
-                        var wrning = string.Format("Faktura ignorerades. Fakturadatum ligger utanför Edisons öppna räkenskapsår. ID: {0}, Fakturadatum: {1}.", invoice.ExternalId, invoice.Date);
+                        var warning = string.Format("Faktura ignorerades. Fakturadatum ligger utanför Edisons öppna räkenskapsår. ID: {0}, Fakturadatum: {1}.", invoice.ExternalId, invoice.Date);
                         result.AddFutureInvoice();
-                        _statusReporter.InvoiceDateOutsideFiscalYear(invoice, wrning);
-                        _log.InfoFormat(wrning);
+                        _statusReporter.InvoiceDateOutsideFiscalYear(invoice, warning);
+                        _log.InfoFormat(warning);
                     }
                     else if (_periodLockChecker.PeriodIsLocked(_company, invoice.Date))
                     {
@@ -153,17 +153,17 @@ namespace OBVATOR.Core
                 }
                 catch (EdisonLockFailedException)
                 {
-                    var wrongMsg = "Fakturan \"" + invoice.ExternalId + "\" kunde inte skrivas till Edisons databas pga att databasen var temporärt låst av någon åtgärd i Draravo Ekonomi. Vänligen försök synka denna faktura igen.";
+                    var lockedMsg = "Fakturan \"" + invoice.ExternalId + "\" kunde inte skrivas till Edisons databas pga att databasen var temporärt låst av någon åtgärd i Draravo Ekonomi. Vänligen försök synka denna faktura igen.";
 
                     try
                     {
-                        _stepListener.Step(_company, wrongMsg);
-                        result.Damaged(wrongMsg);
-                        _log.Error(wrongMsg);
+                        _stepListener.Step(_company, lockedMsg);
+                        result.Damaged(lockedMsg);
+                        _log.Error(lockedMsg);
                     }
                     catch (Exception) { }
 
-                    try { _statusReporter.LockFailed(invoice, wrongMsg); }
+                    try { _statusReporter.LockFailed(invoice, lockedMsg); }
                     catch (Exception ex) { InvoiceReplyFailed(invoice, result, ex); }
 
                 }
