@@ -166,8 +166,8 @@ namespace OBVATOR.Core
                     var doc = OpenOrCreateSettings();
                     // Empty string is both the default and the error result, so callers cannot
                     // tell an unset server from an unreadable file.
-                    var detailedLoggingNode = GetValueNode(doc, "SMTPServer", "");
-                    return detailedLoggingNode.Attributes["value"].Value;
+                    var serverNode = GetValueNode(doc, "SMTPServer", "");
+                    return serverNode.Attributes["value"].Value;
                 }
                 catch (Exception)
                 {
@@ -189,8 +189,8 @@ namespace OBVATOR.Core
                 try
                 {
                     var doc = OpenOrCreateSettings();
-                    var detailedLoggingNode = GetValueNode(doc, "SMTPSender", "");
-                    return detailedLoggingNode.Attributes["value"].Value;
+                    var senderNode = GetValueNode(doc, "SMTPSender", "");
+                    return senderNode.Attributes["value"].Value;
                 }
                 catch (Exception)
                 {
@@ -212,8 +212,8 @@ namespace OBVATOR.Core
                 try
                 {
                     var doc = OpenOrCreateSettings();
-                    var detailedLoggingNode = GetValueNode(doc, "SMTPUsername", "");
-                    return detailedLoggingNode.Attributes["value"].Value;
+                    var usernameNode = GetValueNode(doc, "SMTPUsername", "");
+                    return usernameNode.Attributes["value"].Value;
                 }
                 catch (Exception)
                 {
@@ -235,10 +235,10 @@ namespace OBVATOR.Core
                 try
                 {
                     var doc = OpenOrCreateSettings();
-                    var detailedLoggingNode = GetValueNode(doc, "SMTPPassword", "");
+                    var passwordNode = GetValueNode(doc, "SMTPPassword", "");
                     // Stored and returned as plain text in the attribute, exactly as the setter
                     // wrote it.
-                    return detailedLoggingNode.Attributes["value"].Value;
+                    return passwordNode.Attributes["value"].Value;
                 }
                 catch (Exception)
                 {
@@ -387,9 +387,8 @@ namespace OBVATOR.Core
         /// Appends the element to the root and sets its value attribute; the caller decides whether
         /// to save the document.
         /// </summary>
-        private static XmlNode CreateEmptyNode(XmlDocument doc, XmlElement nodeName, string defaultValue)
+        private static XmlNode CreateEmptyNode(XmlDocument doc, XmlElement node, string defaultValue)
         {
-            var node = nodeName;
             node.SetAttribute("value", defaultValue);
             doc.DocumentElement.AppendChild(node);
             return node;
