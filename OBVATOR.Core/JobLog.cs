@@ -77,7 +77,7 @@ namespace OBVATOR.Core
                 {
                     // The whole file is read into memory. Reading and writing use the file
                     // appender's encoding, so the kept lines are written back unchanged.
-                    var logFilelines = File.ReadLines(logFileFull, Encoding.Default).Select(l => l).ToList();
+                    var logFilelines = File.ReadLines(logFileFull, Encoding.Default).ToList();
                     var logFileTemp = logFileFull + "2";
                     using (var writer = new StreamWriter(logFileTemp, false, Encoding.Default))
                     {
