@@ -136,8 +136,6 @@ namespace OBVATOR.Core
                 // data an invoice refers to are imported first.
                 TransferBaseData();
                 TransferPayments();
-                var jobEndTime = DateTime.Now;
-                var syncTime = jobEndTime - jobStartTime;
 
                 // Damaged invoices still let the job finish; they only change the end message
                 // written to the log.
