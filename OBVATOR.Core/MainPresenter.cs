@@ -103,9 +103,9 @@ namespace OBVATOR.Core
                 _lockFile.Unlock();
             }
 
-            string lockDirectory = Path.Combine(edisonDatabasePath, _lockFileName);
+            string lockFilePath = Path.Combine(edisonDatabasePath, _lockFileName);
 
-            _lockFile = new LockFile(lockDirectory, _log);
+            _lockFile = new LockFile(lockFilePath, _log);
             
             // Checked after the LockFile object is built but before TryLock, so a missing
             // directory halts before any lock is attempted.
@@ -649,7 +649,7 @@ namespace OBVATOR.Core
                                 
                                 IJob job = _createJobForCompany(company, companyConfiguration, update);
 
-                                bool ranBetweenNightLimits = _runJobForCompany(job, company);
+                                _runJobForCompany(job, company);
 
                                 // Mail is only considered when the job produced a result. Errors,
                                 // warnings and damaged invoices always send mail; clean results
@@ -657,8 +657,6 @@ namespace OBVATOR.Core
                                 if (!job.JobResult.IsEmpty)
                                 {
                                     // Send notification if condition is met!
-                                    string jobresultsummary = job.JobResult.ToString();
-
                                     
                                     var configuration = new SmtpConfiguration(ObvatorSettings.ListErrorReportMailAddresses, ObvatorSettings.SMTPSender, ObvatorSettings.SMTPServer, ObvatorSettings.SMTPUsername, ObvatorSettings.SMTPPassword, ObvatorSettings.UseSSL);
                                     var mailSender = new SmtpEmailSender(configuration);
