@@ -126,8 +126,8 @@ namespace OBVATOR.Core
             try
             {
                 Configurator configurator = new Configurator(ObvatorSettings.EdisonPath);
-                ActiveYearPicker collection = configurator.GetActiveYearPicker(company);
-                foreach (var year in collection.GetActiveYearCandidates())
+                ActiveYearPicker activeYearPicker = configurator.GetActiveYearPicker(company);
+                foreach (var year in activeYearPicker.GetActiveYearCandidates())
                 {
                     _view.AddFiscalYear(year);
                 }
