@@ -21,10 +21,10 @@ namespace OBVATOR.Core
 
         private bool _stop;
 
-        private void Init(IEnumerable<T> syncCopy, IEnumerable<T> original)
+        private void Init(IEnumerable<T> snapshot, IEnumerable<T> current)
         {
-            _left = (syncCopy).GetEnumerator();
-            _right = (original).GetEnumerator();
+            _left = snapshot.GetEnumerator();
+            _right = current.GetEnumerator();
         }
 
         /// <summary>
