@@ -41,7 +41,7 @@ namespace OBVATOR.Core
                     Password = m_iniFile.ReadString(m_file, section, "Lösenord"),
                     InitialCatalog = m_iniFile.ReadString(m_file, section, "Databas")
                 };
-                var draravo = m_iniFile.ReadString(m_file, section, "FöretagsID");
+                var companyId = m_iniFile.ReadString(m_file, section, "FöretagsID");
                 var raltavexCompany = m_iniFile.ReadString(m_file, section, "BolagsID");
 
                 IFHSFactory raltavexFactory;
@@ -60,7 +60,7 @@ namespace OBVATOR.Core
 
                 // Because this is an iterator, sections read before an unknown system are already
                 // yielded when the exception is thrown.
-                yield return new CompanyConfiguration(draravo, false, false, 0, raltavexFactory);
+                yield return new CompanyConfiguration(companyId, false, false, 0, raltavexFactory);
             }
         }
     }

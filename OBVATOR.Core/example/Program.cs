@@ -16,8 +16,8 @@ namespace OBVATOR.Core
         private static void Main(string[] args)
         {
             var iniFile = args.Length > 2 ? args[2] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OBVATOR.INI");
-            foreach (var read in new IniConverter(iniFile).Read())
-                Console.WriteLine("OBVATOR.INI: företag {0}", read.CompanyId);
+            foreach (var companyConfiguration in new IniConverter(iniFile).Read())
+                Console.WriteLine("OBVATOR.INI: företag {0}", companyConfiguration.CompanyId);
 
             var configurator = new Configurator(args[0]);
             var company = configurator.GetCompanyRepository().Get("100");
