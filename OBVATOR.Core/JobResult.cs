@@ -46,7 +46,7 @@ namespace OBVATOR.Core
         public void Add(ModelType modelType)
         {
             // Creates a counter entry the first time this type is reported.
-            AssertExists(modelType);
+            EnsureExists(modelType);
             _result[modelType].AddOne();
         }
 
@@ -56,7 +56,7 @@ namespace OBVATOR.Core
         /// <param name="modelType"></param>
         public void Update(ModelType modelType)
         {
-            AssertExists(modelType);
+            EnsureExists(modelType);
             _result[modelType].UpdateOne();
         }
 
@@ -66,7 +66,7 @@ namespace OBVATOR.Core
         /// <param name="modelType"></param>
         public void Remove(ModelType modelType)
         {
-            AssertExists(modelType);
+            EnsureExists(modelType);
             _result[modelType].RemoveOne();
         }
 
@@ -348,7 +348,7 @@ namespace OBVATOR.Core
             }
         }
 
-        private void AssertExists(ModelType modelType)
+        private void EnsureExists(ModelType modelType)
         {
             if (!_result.ContainsKey(modelType))
             {
