@@ -304,14 +304,9 @@ namespace OBVATOR.DraraRex.Palette
             return costPoolId == null ? null : _costPoolRepository.Get(_company, costPoolId);
         }
 
-        /// <summary>
-        /// The parameter name is misleading; the value is coding field Object1, used as the project
-        /// id.
-        /// </summary>
-        protected Project GetProject(string costPoolId)
+        protected Project GetProject(string projectId)
         {
-            var project = costPoolId == null ? null : _projectRepository.Get(_company, costPoolId);
-            return project;
+            return projectId == null ? null : _projectRepository.Get(_company, projectId);
         }
 
         /// <summary>
