@@ -103,7 +103,7 @@ namespace OBVATOR.DraraRex.Palette
                 var dueDate = (DateTime)row["DueDate"];
                 var supplierInvoiceId = (string)row["SupplierInvoiceNo"];
                 var ocrNumber = (string)row["PayReference"];
-                var awarder = (string)row["AuthorizationUser"];
+                var signedBy = (string)row["AuthorizationUser"];
                 var currencyAmount = (decimal)row["Amount"];
                 var sekAmount = (decimal)row["BaseAmount"];
                 var paymentDate = (DateTime?)row["PaymentDate"];
@@ -114,15 +114,15 @@ namespace OBVATOR.DraraRex.Palette
                 // The ledger keeps at most 15 characters of the supplier invoice id. Right keeps
                 // the trailing ones, so "ABC1234567890123" becomes "BC1234567890123".
                 supplierInvoiceId = supplierInvoiceId.Right(15);
-                if (!string.IsNullOrEmpty(awarder))
-                    awarder = awarder.Left(3);
+                if (!string.IsNullOrEmpty(signedBy))
+                    signedBy = signedBy.Left(3);
                 var supplier = _supplierRepository.Get(_company, supplierId);
                 var fiscalYear = _fiscalYearRepository.GetFiscalYear(_company, accountCodingDate);
 
                 const LedgerSeries ledgerSeries = LedgerSeries.Leverantorsfakturor;
                 invoice = new PaletteInvoice(fiscalYear, ledgerSeries, accountCodingDate,
                                              sekAmount, currencyAmount, currency, supplier, externalId, dueDate,
-                                             supplierInvoiceId, ocrNumber, signed, awarder, invoiceSeries,
+                                             supplierInvoiceId, ocrNumber, signed, signedBy, invoiceSeries,
                                              invoiceNumber, paymentDate.HasValue, paymentDate);
                 // The codings are materialised with ToList before balancing. Without it,
                 // BalanceAccountCodings would run over a lazy iterator, and every pass over it
