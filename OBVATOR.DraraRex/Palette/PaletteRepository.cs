@@ -261,8 +261,8 @@ namespace OBVATOR.DraraRex.Palette
             // For example, 1052.50 SEK / 100.00 = 10.525, which rounds to 10.52 under banker's
             // rounding. A coding with a zero currency amount throws DivideByZeroException here.
             var calculatedInvoiceRate = Math.Round(sekAmount / currencyAmount, 2);
-            var getInvoiceRate = GetInvoiceRate(invoice);
-            if (getInvoiceRate != calculatedInvoiceRate)
+            var invoiceRate = GetInvoiceRate(invoice);
+            if (invoiceRate != calculatedInvoiceRate)
                 throw new InvoiceCreationException("Valutakurs för konteringsrader får inte skilja sig från valutakurs för fakturan", null, invoice.Series, invoice.InvoiceNumber);
         }
 
