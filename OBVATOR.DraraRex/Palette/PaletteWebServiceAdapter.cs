@@ -29,8 +29,7 @@ namespace OBVATOR.DraraRex.Palette
 
         public string GetPaletteVersion()
         {
-            var version = _paletteClient.GetPaletteVersion();
-            return version;
+            return _paletteClient.GetPaletteVersion();
         }
 
         public IEnumerable<EdisonRow> GetInvoicesFromQueue(string companyId, Status withStatus, IJobResult jobResult)
@@ -40,8 +39,7 @@ namespace OBVATOR.DraraRex.Palette
 
             InvoiceItem[] serviceInvoices = _paletteClient.ListInvoicesReadyForFinalRecordingERP(companyId);
             // This throws if the service returns a null array.
-            var invoices = _convertInvoiceItemsIntoRows(serviceInvoices.Select(a => a).ToList(), jobResult);
-            return invoices;
+            return _convertInvoiceItemsIntoRows(serviceInvoices.ToList(), jobResult);
         }
 
         public IEnumerable<EdisonRow> GetCompanyList(string companyId)
@@ -415,7 +413,7 @@ namespace OBVATOR.DraraRex.Palette
                         }
                     }
 
-                    row["AccountCodings"] = invoice.AccountCoding.Select(a => a).ToList();
+                    row["AccountCodings"] = invoice.AccountCoding.ToList();
                     rows.Add(row);
                     #endregion
                 }
