@@ -140,15 +140,15 @@ namespace OBVATOR.DraraRex.Palette
 
         public bool Invoice_UpdatePaymentDate(string serie, int invoiceNo, object dateOrNull)
         {
-            var result = new InvoicePaymentDateItem { InvoiceSeries = serie, InvoiceNo = invoiceNo.ToString(CultureInfo.InvariantCulture) };
+            var paymentDateItem = new InvoicePaymentDateItem { InvoiceSeries = serie, InvoiceNo = invoiceNo.ToString(CultureInfo.InvariantCulture) };
             DateTime? date = null;
             // DBNull returns false without calling the service. Null, or a value that is not a
             // DateTime, still sends an item, just without a payment date.
             if (DBNull.Value == dateOrNull) return false;
             if (dateOrNull != null)
                 date = dateOrNull as DateTime?;
-            if (date != null) result.PaymentDate = date.Value;
-            _paletteClient.InvoicePaymentDate(result);
+            if (date != null) paymentDateItem.PaymentDate = date.Value;
+            _paletteClient.InvoicePaymentDate(paymentDateItem);
             return true;
         }
 
