@@ -157,7 +157,7 @@ namespace OBVATOR.DraraRex.Palette
         {
             if (!_update)
                 return;
-            var serviceObject = new PeriodItem
+            var servicePeriod = new PeriodItem
             {
                 Closed = closed ? "1" : "0",
                 Company = company,
@@ -169,14 +169,14 @@ namespace OBVATOR.DraraRex.Palette
                 KeyType = "1"
             };
 
-            _paletteClient.InsertPeriod(serviceObject);
+            _paletteClient.InsertPeriod(servicePeriod);
         }
 
         public void VatCodeQueue_Write(string companyId, string vatCode, string name, string account, double percentage)
         {
             if (!_update)
                 return;
-            var serviceObject = new VatCodeItem
+            var serviceVatCode = new VatCodeItem
             {
                 Account = account,
                 Company = companyId,
@@ -187,7 +187,7 @@ namespace OBVATOR.DraraRex.Palette
                 KeyType = "1"
             };
 
-            _paletteClient.InsertVatCode(serviceObject);
+            _paletteClient.InsertVatCode(serviceVatCode);
         }
 
         public void SupplierQueue_Write(string company, string supplier, string name, int type, string orgNr,
@@ -231,7 +231,7 @@ namespace OBVATOR.DraraRex.Palette
                     });
             }
 
-            var serviceObject = new SupplierItem()
+            var serviceSupplier = new SupplierItem()
             {
                 Company = company,
                 Supplier = supplier,
@@ -253,15 +253,15 @@ namespace OBVATOR.DraraRex.Palette
             {
                 if (!(bool)blocked)
                 {
-                    serviceObject.Blocked = "0";
+                    serviceSupplier.Blocked = "0";
                 }
                 else
                 {
-                    serviceObject.Blocked = "2";//Indicates "Temporary Payment Ban"
+                    serviceSupplier.Blocked = "2";//Indicates "Temporary Payment Ban"
                 }
             }
 
-            _paletteClient.InsertSupplier(serviceObject);
+            _paletteClient.InsertSupplier(serviceSupplier);
         }
 
         /// <summary>
