@@ -123,44 +123,44 @@ namespace OBVATOR.DraraRex
         /// Swedish type name for log lines. The first matching check wins; any other type logs its
         /// runtime class name.
         /// </summary>
-        private string TypeName(T newValue)
+        private string TypeName(T value)
         {
             string type;
-            if (newValue is IAccount)
+            if (value is IAccount)
             {
                 type = "konto";
             }
-            else if (newValue is ISupplier)
+            else if (value is ISupplier)
             {
                 type = "leverantör";
             }
-            else if (newValue is ICostPool)
+            else if (value is ICostPool)
             {
                 type = "kostnadsställe";
             }
-            else if (newValue is Currency)
+            else if (value is Currency)
             {
                 type = "valuta";
             }
-            else if (newValue is IInvoice)
+            else if (value is IInvoice)
             {
                 type = "faktura";
             }
-            else if (newValue is Period)
+            else if (value is Period)
             {
                 type = "period";
             }
-            else if (newValue is Project)
+            else if (value is Project)
             {
                 type = "projekt";
             }
-            else if (newValue is VatInformation)
+            else if (value is VatInformation)
             {
                 type = "momstyp";
             }
             else
             {
-                type = newValue.GetType().Name;
+                type = value.GetType().Name;
             }
             return type;
         }
