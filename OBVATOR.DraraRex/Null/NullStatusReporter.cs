@@ -2,7 +2,7 @@ using Edison.Model;
 
 namespace OBVATOR.DraraRex.Null
 {
-    public partial class NullStatusReporter : IFHSStatusReporter
+    public class NullStatusReporter : IFHSStatusReporter
     {
         /// <summary>
         /// Every outcome is ignored for any invoice; nothing is logged or stored.
@@ -16,6 +16,10 @@ namespace OBVATOR.DraraRex.Null
         }
 
         public void InvoiceDateOutsideFiscalYear(IInvoice invoice, string message)
+        {
+        }
+
+        public void LockFailed(IInvoice invoice, string message)
         {
         }
     }
