@@ -23,10 +23,10 @@ namespace OBVATOR_Service_Manager
         public class Configuration
         {
             /// <summary>
-            /// A key into ListIcons, not a numeric index. Its values must match the SetKeyName
+            /// A key into ListIcons. Its values must match the SetKeyName
             /// keys. OLVIgnore keeps it out of generated columns.
             /// </summary>
-            [OLVIgnore] public string StatusImageIndex { get; set; }
+            [OLVIgnore] public string StatusImageKey { get; set; }
 
             /// <summary>
             /// Drives the row checkbox through CheckedAspectName.
@@ -42,7 +42,7 @@ namespace OBVATOR_Service_Manager
             public Configuration()
             {
                 IsActive = false;
-                StatusImageIndex = "Success";
+                StatusImageKey = "Success";
                 PausePlay = "";
             }
         }
@@ -254,7 +254,7 @@ namespace OBVATOR_Service_Manager
             // An unpaused company keeps its current icon. The next timer tick for this id
             // overwrites the icon anyway.
             if (isPaused)
-                company.StatusImageIndex = "Pause";
+                company.StatusImageKey = "Pause";
 
             company.PausePlay = isPaused ? "Pausad" : "Aktiv";
             company.IsActive  = !isPaused;
@@ -379,7 +379,7 @@ namespace OBVATOR_Service_Manager
             if (id != null && id != "" && _configurations.Any(c => c.ID == id))
             {
                 var c = this.GetConfigurationFromCompany(id);
-                c.StatusImageIndex = status;
+                c.StatusImageKey = status;
                 c.LastRun = lastRun;
 
                 // Both branches store the message as the row result. Only the status label
@@ -443,9 +443,9 @@ namespace OBVATOR_Service_Manager
             // ArgumentOutOfRangeException.
             switch (status.Value)
             {
-                case WorkStatus.Success:  config.StatusImageIndex = "Success"; break;
-                case WorkStatus.Warning:  config.StatusImageIndex = "Warning"; break;
-                case WorkStatus.Error:    config.StatusImageIndex = "Error";   break;
+                case WorkStatus.Success:  config.StatusImageKey = "Success"; break;
+                case WorkStatus.Warning:  config.StatusImageKey = "Warning"; break;
+                case WorkStatus.Error:    config.StatusImageKey = "Error";   break;
                 default: throw new ArgumentOutOfRangeException("status");
             }
             objectListView1.RefreshObject(config);
@@ -499,7 +499,7 @@ namespace OBVATOR_Service_Manager
         public object StatusImageGetter(object rowObject)
         {
             var config = rowObject as Configuration;
-            return config.StatusImageIndex;
+            return config.StatusImageKey;
         }
 
         private void ColumnClick(object sender, ColumnClickEventArgs e)
@@ -564,7 +564,7 @@ namespace OBVATOR_Service_Manager
                 // y's rank minus x's rank, so Ascending puts higher ranks first. Example: x=Error
                 // (2), y=Success (0) gives -2, so Error sorts before Success. Keys not listed
                 // below, such as "Pause", rank -1 and sort after Success.
-                int keyDiff = SortValueFromResultIcon(c2.StatusImageIndex) - SortValueFromResultIcon(c1.StatusImageIndex);
+                int keyDiff = SortValueFromResultIcon(c2.StatusImageKey) - SortValueFromResultIcon(c1.StatusImageKey);
 
                 switch (_listView.Sorting)
                 {

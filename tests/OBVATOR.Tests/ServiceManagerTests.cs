@@ -70,7 +70,7 @@ namespace OBVATOR.Tests
                 Assert.Equal(new[] { "100", "200" }, Rows.Select(r => r.ID));
                 Assert.Equal(new[] { "Exempelbolaget AB", "Provföretaget AB" }, Rows.Select(r => r.Foretag));
                 Assert.Equal(new[] { "2026-01-02 10:00", "2026-01-03 11:30" }, Rows.Select(r => r.LastRun));
-                Assert.Equal(new[] { "Pause", "Success" }, Rows.Select(r => r.StatusImageIndex));
+                Assert.Equal(new[] { "Pause", "Success" }, Rows.Select(r => r.StatusImageKey));
                 Assert.Contains("problem", Rows[0].Resultat);
                 Assert.Equal("", Rows[1].Resultat);
 
@@ -136,7 +136,7 @@ namespace OBVATOR.Tests
                 Pump();
                 var row = Rows.Single(r => r.ID == "200");
                 Assert.Equal(("Syncing", "Hämtar fakturor", "2026-02-01 09:15", "Hämtar fakturor", 8, 3),
-                    (row.StatusImageIndex, row.Resultat, row.LastRun, Field<Label>("progressStatusLabel").Text, bar.Maximum, bar.Value));
+                    (row.StatusImageKey, row.Resultat, row.LastRun, Field<Label>("progressStatusLabel").Text, bar.Maximum, bar.Value));
 
                 File.Delete(statusFile);
                 Pump();
