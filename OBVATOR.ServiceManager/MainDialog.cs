@@ -103,23 +103,21 @@ namespace OBVATOR_Service_Manager
                     var newLocation = new Point(int.Parse(wpsArray[0]), int.Parse(wpsArray[1]));
                     var newSize = new Size(int.Parse(wpsArray[2]), int.Parse(wpsArray[3]));
 
-                    // Despite their names, both checks return true when the saved geometry fits
-                    // the primary screen's working area.
-                    var locationBizarre = GeometryIsBizarreLocation(newLocation, newSize);
-                    var sizeBizarre = GeometryIsBizarreSize(newSize);
+                    var locationFits = LocationFitsScreen(newLocation, newSize);
+                    var sizeFits = SizeFitsScreen(newSize);
 
                     // If both position and size fit, both are restored. If only the size fits,
                     // only the size is applied and the default start position is kept. Example:
                     // with a 1920x1040 working area, "1800|100|400|300|Normal" fails on location
                     // (1800+400 > 1920), so only 400x300 is applied.
-                    if (locationBizarre && sizeBizarre)
+                    if (locationFits && sizeFits)
                     {
                         formIn.Location = newLocation;
                         formIn.Size = newSize;
                         formIn.StartPosition = FormStartPosition.Manual;
                         formIn.WindowState = FormWindowState.Normal;
                     }
-                    else if (sizeBizarre)
+                    else if (sizeFits)
                     {
                         formIn.Size = newSize;
                     }
@@ -134,7 +132,7 @@ namespace OBVATOR_Service_Manager
             }
         }
 
-        private static bool GeometryIsBizarreLocation(Point loc, Size size)
+        private static bool LocationFitsScreen(Point loc, Size size)
         {
             // Negative coordinates and positions beyond the primary screen count as not fitting,
             // so a window saved on another monitor keeps only its size.
@@ -144,7 +142,7 @@ namespace OBVATOR_Service_Manager
             return true;
         }
 
-        private static bool GeometryIsBizarreSize(Size size)
+        private static bool SizeFitsScreen(Size size)
         {
             return size.Height <= Screen.PrimaryScreen.WorkingArea.Height &&
                    size.Width  <= Screen.PrimaryScreen.WorkingArea.Width;
