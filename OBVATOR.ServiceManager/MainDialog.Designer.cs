@@ -85,7 +85,7 @@ namespace OBVATOR_Service_Manager
             this.toolStripButton_Synka.Text = "Service";
             this.toolStripButton_Synka.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
             this.toolStripButton_Synka.ToolTipText = "Starta/stoppa service";
-            this.toolStripButton_Synka.Click += new System.EventHandler(this.toolStripButton_Starta_Click);
+            this.toolStripButton_Synka.Click += new System.EventHandler(this.toolStripButton_Synka_Click);
             // 
             // toolStripSeparator2
             // 
@@ -264,7 +264,7 @@ namespace OBVATOR_Service_Manager
             this.MinimumSize = new System.Drawing.Size(624, 240);
             this.Name = "MainDialog";
             this.Text = "OBVATOR – Edison Workflow Integration";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.TextWindow_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainDialog_FormClosing);
             this.Load += new System.EventHandler(this.OnLoad);
             this.toolStrip1.ResumeLayout(false);
             this.toolStrip1.PerformLayout();

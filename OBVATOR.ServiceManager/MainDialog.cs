@@ -148,7 +148,7 @@ namespace OBVATOR_Service_Manager
                    size.Width  <= Screen.PrimaryScreen.WorkingArea.Width;
         }
 
-        private void TextWindow_FormClosing(object sender, FormClosingEventArgs e)
+        private void MainDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
             Settings.Default.WindowGeometry = GeometryToString(this);
             Settings.Default.Save();
@@ -309,7 +309,7 @@ namespace OBVATOR_Service_Manager
             }
         }
 
-        private void toolStripButton_Starta_Click(object sender, System.EventArgs e)
+        private void toolStripButton_Synka_Click(object sender, System.EventArgs e)
         {
             // The button is hidden when _service is null, so this runs only with a service
             // present.
