@@ -319,9 +319,8 @@ namespace OBVATOR_Service_Manager
                 {
                     // Blocks the UI thread for up to 10 s. A timeout throws and is reported via
                     // WarnUser like any other failure.
-                    var t = TimeSpan.FromMilliseconds(10000);
                     _service.Start();
-                    _service.WaitForStatus(ServiceControllerStatus.Running, t);
+                    _service.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromMilliseconds(10000));
                 }
                 catch (Exception ex)
                 {
@@ -332,9 +331,8 @@ namespace OBVATOR_Service_Manager
             {
                 try
                 {
-                    var t = TimeSpan.FromMilliseconds(10000);
                     _service.Stop();
-                    _service.WaitForStatus(ServiceControllerStatus.Stopped, t);
+                    _service.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromMilliseconds(10000));
                 }
                 catch (Exception ex)
                 {
