@@ -246,18 +246,18 @@ namespace OBVATOR_Service_Manager
 
         public void UpdatePauseStatus(string companyid)
         {
-            var company = this.GetConfigurationFromCompany(companyid);
+            var config = this.GetConfigurationFromCompany(companyid);
             var isPaused = _presenter.IsCompanyPaused(companyid);
 
             // An unpaused company keeps its current icon. The next timer tick for this id
             // overwrites the icon anyway.
             if (isPaused)
-                company.StatusImageKey = "Pause";
+                config.StatusImageKey = "Pause";
 
-            company.PausePlay = isPaused ? "Pausad" : "Aktiv";
-            company.IsActive  = !isPaused;
+            config.PausePlay = isPaused ? "Pausad" : "Aktiv";
+            config.IsActive  = !isPaused;
 
-            objectListView1.RefreshObject(company);
+            objectListView1.RefreshObject(config);
         }
 
         public void InitializeComplete()
