@@ -47,10 +47,10 @@ namespace OBVATOR.GUI {
                 return;
             }
 
-            var strArray = thisWindowGeometry.Split('|');
-            var str = strArray[4];
-            if (str != "Normal") {
-                if (str == "Maximized") {
+            var parts = thisWindowGeometry.Split('|');
+            var windowState = parts[4];
+            if (windowState != "Normal") {
+                if (windowState == "Maximized") {
                     formIn.Location = new Point(100, 100);
                     formIn.StartPosition = FormStartPosition.Manual;
                     formIn.WindowState = FormWindowState.Maximized;
@@ -59,21 +59,21 @@ namespace OBVATOR.GUI {
                 return;
             }
 
-            var location = new Point(int.Parse(strArray[0]), int.Parse(strArray[1]));
-            var size = new Size(int.Parse(strArray[2]), int.Parse(strArray[3]));
-            var flag1 = GeometryIsBizarreLocation(location, size);
-            var flag2 = GeometryIsBizarreSize(size);
+            var location = new Point(int.Parse(parts[0]), int.Parse(parts[1]));
+            var size = new Size(int.Parse(parts[2]), int.Parse(parts[3]));
+            var locationFits = GeometryIsBizarreLocation(location, size);
+            var sizeFits = GeometryIsBizarreSize(size);
             // Location and size are applied only when the window fits the primary working area
             // both ways. If only the size fits, just the size is applied and the default start
             // position stays.
-            if (flag1 && flag2) {
+            if (locationFits && sizeFits) {
                 formIn.Location = location;
                 formIn.Size = size;
                 formIn.StartPosition = FormStartPosition.Manual;
                 formIn.WindowState = FormWindowState.Normal;
             }
             else {
-                if (!flag2) {
+                if (!sizeFits) {
                     return;
                 }
 
@@ -87,18 +87,18 @@ namespace OBVATOR.GUI {
         /// false.
         /// </summary>
         private static bool GeometryIsBizarreLocation(Point loc, Size size) {
-            bool flag;
+            bool fits;
             if (loc.X < 0 || loc.Y < 0) {
-                flag = false;
+                fits = false;
             }
             else if (loc.X + size.Width > Screen.PrimaryScreen.WorkingArea.Width) {
-                flag = false;
+                fits = false;
             }
             else {
-                flag = loc.Y + size.Height <= Screen.PrimaryScreen.WorkingArea.Height;
+                fits = loc.Y + size.Height <= Screen.PrimaryScreen.WorkingArea.Height;
             }
 
-            return flag;
+            return fits;
         }
 
         /// <summary>
