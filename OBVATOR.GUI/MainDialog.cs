@@ -306,9 +306,9 @@ namespace OBVATOR.GUI {
         /// </summary>
         public void UpdatePauseStatus(Company company) {
             var configurationFromCompany = GetConfigurationFromCompany(company);
-            var flag = _presenter.IsCompanyPaused(company);
-            configurationFromCompany.PausePlay = flag ? "Pausad" : "Aktiv";
-            configurationFromCompany.IsActive = !flag;
+            var isPaused = _presenter.IsCompanyPaused(company);
+            configurationFromCompany.PausePlay = isPaused ? "Pausad" : "Aktiv";
+            configurationFromCompany.IsActive = !isPaused;
             objectListView1.RefreshObject(configurationFromCompany);
         }
 
@@ -324,21 +324,21 @@ namespace OBVATOR.GUI {
         /// </summary>
         public void UpdateStartButtons() {
             Invoke(new Action(() => {
-                var flag = _presenter.CurrentAction == MainPresenter.Action.Idle;
-                var flag2 = SelectedCompany != null;
-                toolStripButton_Synka.Enabled = _presenter.CurrentAction == MainPresenter.Action.Running_OneJob || flag && flag2;
+                var isIdle = _presenter.CurrentAction == MainPresenter.Action.Idle;
+                var hasSelection = SelectedCompany != null;
+                toolStripButton_Synka.Enabled = _presenter.CurrentAction == MainPresenter.Action.Running_OneJob || isIdle && hasSelection;
                 toolStripButton_Synka.Image = _presenter.CurrentAction == MainPresenter.Action.Running_OneJob
                     ? SyncButtonImages.Images["Stoppa"]
                     : SyncButtonImages.Images["Synka"];
-                toolStripButton_Tvinga.Enabled = _presenter.CurrentAction == MainPresenter.Action.Running_OneJob_FullSync || flag && flag2;
+                toolStripButton_Tvinga.Enabled = _presenter.CurrentAction == MainPresenter.Action.Running_OneJob_FullSync || isIdle && hasSelection;
                 toolStripButton_Tvinga.Image = _presenter.CurrentAction == MainPresenter.Action.Running_OneJob_FullSync
                     ? SyncButtonImages.Images["Stoppa"]
                     : SyncButtonImages.Images["Tvinga"];
-                toolStripButton_SynkaAll.Enabled = _presenter.CurrentAction == MainPresenter.Action.Running_AllJobs || flag && _configurations.Count > 0;
+                toolStripButton_SynkaAll.Enabled = _presenter.CurrentAction == MainPresenter.Action.Running_AllJobs || isIdle && _configurations.Count > 0;
                 toolStripButton_SynkaAll.Image = _presenter.CurrentAction == MainPresenter.Action.Running_AllJobs
                     ? SyncButtonImages.Images["Stoppa"]
                     : SyncButtonImages.Images["SynkaAlla"];
-                toolStripButton_AutoSync.Enabled = _presenter.CurrentAction == MainPresenter.Action.AutoSyncing || flag && _configurations.Count > 0;
+                toolStripButton_AutoSync.Enabled = _presenter.CurrentAction == MainPresenter.Action.AutoSyncing || isIdle && _configurations.Count > 0;
                 toolStripButton_AutoSync.Image = _presenter.CurrentAction == MainPresenter.Action.AutoSyncing
                     ? SyncButtonImages.Images["Stoppa"]
                     : SyncButtonImages.Images["Autosynka"];
