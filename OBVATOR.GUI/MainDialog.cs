@@ -600,13 +600,13 @@ namespace OBVATOR.GUI {
 
         private void toolStripButton_Support_Click(object sender, EventArgs e) {
             try {
-                var subject =
+                var body =
                     "För att vi ska kunna hjälpa dig så snabbt som möjligt behöver vi veta följande:" +
                     "\n\nLicensnummer för ekonomisystemet (Detta hittar ni under Hjälp->Support->Systeminformation inifrån Edison Ekonomi):" +
                     "\n\n\nKort beskrivning av felet:" +
                     "\n\n\nI vilket läge uppstår felet?:" +
                     "\n\n\nVilket operativsystem använder du? (Windowsversion inkl. servicepack):";
-                var mailMessage = new MapiMailMessage("OBVATOR", subject);
+                var mailMessage = new MapiMailMessage("OBVATOR", body);
                 mailMessage.Recipients.Add("support@helpdesk.example");
                 if (SelectedCompany != null) {
                     var logFilePath = _presenter.GetLogFilePath(SelectedCompany);
