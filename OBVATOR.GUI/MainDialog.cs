@@ -744,15 +744,15 @@ namespace OBVATOR.GUI {
 
                 var rowObject1 = olvListItem1.RowObject as Configuration;
                 var rowObject2 = olvListItem2.RowObject as Configuration;
-                var num = SortValueFromResultIcon(rowObject2.StatusImageIndex) -
-                          SortValueFromResultIcon(rowObject1.StatusImageIndex);
+                var rankDifference = SortValueFromResultIcon(rowObject2.StatusImageIndex) -
+                                     SortValueFromResultIcon(rowObject1.StatusImageIndex);
                 switch (_listView.Sorting) {
                     case SortOrder.None:
                         return 0;
                     case SortOrder.Ascending:
-                        return num;
+                        return rankDifference;
                     case SortOrder.Descending:
-                        return -num;
+                        return -rankDifference;
                     default:
                         return 0;
                 }
