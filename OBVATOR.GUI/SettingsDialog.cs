@@ -192,8 +192,8 @@ namespace OBVATOR.GUI
 
         private void buttonRemoveMailAddress_Click(object sender, EventArgs e)
         {
-            var io = MessageBox.Show("Ska adressen raderas?", "Är du säker?", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-            if (io == DialogResult.Yes)
+            var answer = MessageBox.Show("Ska adressen raderas?", "Är du säker?", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            if (answer == DialogResult.Yes)
             {
                 while (listBoxErrorNotificationMailAdresses.SelectedItems.Count > 0)
                 {
