@@ -215,8 +215,7 @@ namespace OBVATOR.GUI
         private void SetAndraButton()
         {
             // SelectedIndex is -1 when nothing is selected.
-            var valj = (!(listBoxErrorNotificationMailAdresses.SelectedIndex == -1));
-            buttonEditErrorNotificationMailaddress.Enabled = valj;
+            buttonEditErrorNotificationMailaddress.Enabled = listBoxErrorNotificationMailAdresses.SelectedIndex != -1;
         }
 
         private void btnSMTPTest_Click(object sender, EventArgs e)
