@@ -209,7 +209,7 @@ namespace OBVATOR.GUI
             this.toolStripButton_Synka.Text = "Synka";
             this.toolStripButton_Synka.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
             this.toolStripButton_Synka.ToolTipText = "Starta synkning av markerat jobb";
-            this.toolStripButton_Synka.Click += new System.EventHandler(this.toolStripButton_Starta_Click);
+            this.toolStripButton_Synka.Click += new System.EventHandler(this.toolStripButton_Synka_Click);
             // 
             // toolStripButton_Tvinga
             // 
@@ -547,7 +547,7 @@ namespace OBVATOR.GUI
             this.MinimumSize = new System.Drawing.Size(624, 240);
             this.Name = "MainDialog";
             this.Text = "OBVATOR – Edison Workflow Integration";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.TextWindow_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainDialog_FormClosing);
             this.Load += new System.EventHandler(this.OnLoad);
             this.toolStrip1.ResumeLayout(false);
             this.toolStrip1.PerformLayout();

@@ -61,8 +61,8 @@ namespace OBVATOR.GUI {
 
             var location = new Point(int.Parse(parts[0]), int.Parse(parts[1]));
             var size = new Size(int.Parse(parts[2]), int.Parse(parts[3]));
-            var locationFits = GeometryIsBizarreLocation(location, size);
-            var sizeFits = GeometryIsBizarreSize(size);
+            var locationFits = LocationFitsScreen(location, size);
+            var sizeFits = SizeFitsScreen(size);
             // Location and size are applied only when the window fits the primary working area
             // both ways. If only the size fits, just the size is applied and the default start
             // position stays.
@@ -86,7 +86,7 @@ namespace OBVATOR.GUI {
         /// (0,0). For example, X = 1200 with width 800 on a 1920-wide area gives 2000 &gt; 1920, so
         /// false.
         /// </summary>
-        private static bool GeometryIsBizarreLocation(Point loc, Size size) {
+        private static bool LocationFitsScreen(Point loc, Size size) {
             bool fits;
             if (loc.X < 0 || loc.Y < 0) {
                 fits = false;
@@ -104,7 +104,7 @@ namespace OBVATOR.GUI {
         /// <summary>
         /// True when the size fits within the primary screen's working area in both dimensions.
         /// </summary>
-        private static bool GeometryIsBizarreSize(Size size) {
+        private static bool SizeFitsScreen(Size size) {
             if (size.Height <= Screen.PrimaryScreen.WorkingArea.Height) {
                 return size.Width <= Screen.PrimaryScreen.WorkingArea.Width;
             }
@@ -116,7 +116,7 @@ namespace OBVATOR.GUI {
         /// For a maximized window, the saved size and location are not used on restore, because
         /// GeometryFromString checks the state first.
         /// </summary>
-        private void TextWindow_FormClosing(object sender, FormClosingEventArgs e) {
+        private void MainDialog_FormClosing(object sender, FormClosingEventArgs e) {
             Settings.Default.WindowGeometry = GeometryToString(this);
             Settings.Default.Save();
         }
@@ -225,7 +225,7 @@ namespace OBVATOR.GUI {
                 SetCompanyResult(company, "");
                 SetCompanyLastRun(company, null);
                 var configurationFromCompany = GetConfigurationFromCompany(company);
-                configurationFromCompany.StatusImageIndex = "Syncing";
+                configurationFromCompany.StatusImageKey = "Syncing";
                 objectListView1.RefreshObject(configurationFromCompany);
                 EnableProgressBar(true);
             }));
@@ -349,7 +349,7 @@ namespace OBVATOR.GUI {
         /// Delegate.BeginInvoke runs the presenter call on a pool thread, keeping the UI
         /// responsive. Passing EndInvoke as the callback completes the asynchronous call.
         /// </summary>
-        private void toolStripButton_Starta_Click(object sender, EventArgs e) {
+        private void toolStripButton_Synka_Click(object sender, EventArgs e) {
             if (_presenter.CurrentAction == MainPresenter.Action.Idle) {
                 Action action = () => _presenter.StartJob(SelectedCompany, true);
                 action.BeginInvoke(action.EndInvoke, null);
@@ -423,13 +423,13 @@ namespace OBVATOR.GUI {
             var configurationFromCompany = GetConfigurationFromCompany(company);
             switch (status.Value) {
                 case WorkStatus.Success:
-                    configurationFromCompany.StatusImageIndex = "Success";
+                    configurationFromCompany.StatusImageKey = "Success";
                     break;
                 case WorkStatus.Warning:
-                    configurationFromCompany.StatusImageIndex = "Warning";
+                    configurationFromCompany.StatusImageKey = "Warning";
                     break;
                 case WorkStatus.Error:
-                    configurationFromCompany.StatusImageIndex = "Error";
+                    configurationFromCompany.StatusImageKey = "Error";
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(status));
@@ -633,7 +633,7 @@ namespace OBVATOR.GUI {
         /// </summary>
         public object StatusImageGetter(object rowObject) {
             var configuration = rowObject as Configuration;
-            return configuration.StatusImageIndex;
+            return configuration.StatusImageKey;
         }
 
         /// <summary>
@@ -695,14 +695,14 @@ namespace OBVATOR.GUI {
         }
 
         /// <summary>
-        /// StatusImageIndex holds an image key into ListIcons, not a number. A new row shows the
+        /// StatusImageKey holds an image key into ListIcons. A new row shows the
         /// Success icon and starts unchecked.
         /// </summary>
         public class Configuration {
             public bool IsActive { get; set; }
 
             [OLVIgnore]
-            public string StatusImageIndex { get; set; }
+            public string StatusImageKey { get; set; }
 
             public string Status { get; set; }
             public string PausePlay { get; set; }
@@ -719,7 +719,7 @@ namespace OBVATOR.GUI {
 
             public Configuration() {
                 IsActive = false;
-                StatusImageIndex = "Success";
+                StatusImageKey = "Success";
                 PausePlay = "";
             }
         }
@@ -744,8 +744,8 @@ namespace OBVATOR.GUI {
 
                 var rowObject1 = olvListItem1.RowObject as Configuration;
                 var rowObject2 = olvListItem2.RowObject as Configuration;
-                var rankDifference = SortValueFromResultIcon(rowObject2.StatusImageIndex) -
-                                     SortValueFromResultIcon(rowObject1.StatusImageIndex);
+                var rankDifference = SortValueFromResultIcon(rowObject2.StatusImageKey) -
+                                     SortValueFromResultIcon(rowObject1.StatusImageKey);
                 switch (_listView.Sorting) {
                     case SortOrder.None:
                         return 0;
