@@ -224,9 +224,9 @@ namespace OBVATOR.GUI {
             Invoke(new Action(() => {
                 SetCompanyResult(company, "");
                 SetCompanyLastRun(company, null);
-                var configurationFromCompany = GetConfigurationFromCompany(company);
-                configurationFromCompany.StatusImageKey = "Syncing";
-                objectListView1.RefreshObject(configurationFromCompany);
+                var config = GetConfigurationFromCompany(company);
+                config.StatusImageKey = "Syncing";
+                objectListView1.RefreshObject(config);
                 EnableProgressBar(true);
             }));
             UppdateButtonStatus();
@@ -305,11 +305,11 @@ namespace OBVATOR.GUI {
         /// unchecked and "Pausad".
         /// </summary>
         public void UpdatePauseStatus(Company company) {
-            var configurationFromCompany = GetConfigurationFromCompany(company);
+            var config = GetConfigurationFromCompany(company);
             var isPaused = _presenter.IsCompanyPaused(company);
-            configurationFromCompany.PausePlay = isPaused ? "Pausad" : "Aktiv";
-            configurationFromCompany.IsActive = !isPaused;
-            objectListView1.RefreshObject(configurationFromCompany);
+            config.PausePlay = isPaused ? "Pausad" : "Aktiv";
+            config.IsActive = !isPaused;
+            objectListView1.RefreshObject(config);
         }
 
         public void InitializeComplete() {
@@ -420,22 +420,22 @@ namespace OBVATOR.GUI {
         /// throws from .Value, so callers check HasValue first.
         /// </summary>
         private void SetStatusImage(Company company, WorkStatus? status) {
-            var configurationFromCompany = GetConfigurationFromCompany(company);
+            var config = GetConfigurationFromCompany(company);
             switch (status.Value) {
                 case WorkStatus.Success:
-                    configurationFromCompany.StatusImageKey = "Success";
+                    config.StatusImageKey = "Success";
                     break;
                 case WorkStatus.Warning:
-                    configurationFromCompany.StatusImageKey = "Warning";
+                    config.StatusImageKey = "Warning";
                     break;
                 case WorkStatus.Error:
-                    configurationFromCompany.StatusImageKey = "Error";
+                    config.StatusImageKey = "Error";
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(status));
             }
 
-            objectListView1.RefreshObject(configurationFromCompany);
+            objectListView1.RefreshObject(config);
         }
 
         private void DisplayErrorMessage(Company company, string message) {
@@ -444,19 +444,19 @@ namespace OBVATOR.GUI {
         }
 
         private void SetCompanyResult(Company company, string message) {
-            var configurationFromCompany = GetConfigurationFromCompany(company);
-            configurationFromCompany.Resultat = message;
-            objectListView1.RefreshObject(configurationFromCompany);
+            var config = GetConfigurationFromCompany(company);
+            config.Resultat = message;
+            objectListView1.RefreshObject(config);
         }
 
         /// <summary>
         /// Formats as yyyy-MM-dd HH:mm on a 24-hour clock; null clears the cell.
         /// </summary>
         private void SetCompanyLastRun(Company company, DateTime? lastRun) {
-            var str = lastRun.HasValue ? lastRun.Value.ToString("yyyy-MM-dd HH:mm") : "";
-            var configurationFromCompany = GetConfigurationFromCompany(company);
-            configurationFromCompany.LastRun = str;
-            objectListView1.RefreshObject(configurationFromCompany);
+            var lastRunText = lastRun.HasValue ? lastRun.Value.ToString("yyyy-MM-dd HH:mm") : "";
+            var config = GetConfigurationFromCompany(company);
+            config.LastRun = lastRunText;
+            objectListView1.RefreshObject(config);
         }
 
         private void UppdateButtonStatus() {
